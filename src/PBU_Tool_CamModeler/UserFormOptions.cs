@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing.Design;
-using SolidEdgeFramework_PBU;
+using SolidEdgeFramework_VALRETIA;
 
 
 namespace PBU_Tool_CamModeler

@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using System.Drawing.Design;
-using SolidEdgeFramework_PBU;
+using SolidEdgeFramework_VALRETIA;
 
 namespace PBU_Tool_CamModeler
 {

@@ -189,7 +189,7 @@ namespace VALRETIA.SETool_CamModeler
 
 		#region Read and write Attributes
 
-		public void WriteDimensionAttribute(Dimension SEDim, bool isNominal)
+		public void WriteDimensionAttribute(Dimension SEDim, bool isNominal = false)
 		{
 			_DimensionHasNominalValue = isNominal;
 			//Attribut erstellen

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PBU.ToolsBase;
-using PBU.SolidEdge.Basic;
-using SEConstants = SolidEdgeConstants_PBU;
-using SEFramework = SolidEdgeFramework_PBU;
-using SEFSupport = SolidEdgeFrameworkSupport_PBU;
-using SEModel = SolidEdgePart_PBU;
+using VALRETIA.ToolsBase;
+using VALRETIA.SolidEdge.Basic;
+using SEConstants = SolidEdgeConstants_VALRETIA;
+using SEFramework = SolidEdgeFramework_VALRETIA;
+using SEFSupport = SolidEdgeFrameworkSupport_VALRETIA;
+using SEModel = SolidEdgePart_VALRETIA;
 
 
 namespace VALRETIA.SETool_CamModeler
@@ -38,6 +38,8 @@ namespace VALRETIA.SETool_CamModeler
             CamFileHandler = new CamExportFileHandler(modelConfig);              
             CamFileHandler.SetPartFile(PartFileName);
             CamFileHandler.CustSuffix = modelConfig.SuffixText;
+            CamFileHandler.FileSuffixOption = modelConfig.SuffixMethod;
+            CamFileHandler.OutputFileType = modelConfig.OutFileType;
             CamFileHandler.SetTargetPath(modelConfig.UserDefinedPath, modelConfig.OutFilePath);
             CamFileHandler.Comment = modelConfig.Comment;
         }
@@ -84,7 +86,7 @@ namespace VALRETIA.SETool_CamModeler
 
         #region Creates and Modifies the cam model
 
-        internal bool CreateCAMModel(SolidEdgeFramework_PBU.Application SEAppl)
+        internal bool CreateCAMModel(SolidEdgeFramework_VALRETIA.Application SEAppl)
         {
             SEModel.PartDocument oDoc = null;
             SEModel.PartDocument oNewDoc = null;
@@ -112,7 +114,7 @@ namespace VALRETIA.SETool_CamModeler
                     // same document.
                     if (oDoc.FullName == TempFileName)
                     {
-                        System.Windows.Forms.MessageBox.Show(PBUTool.ToolNls.NLTranslate("Messages", "CloseTempFile"), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                        System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.NLTranslate("Messages", "CloseTempFile"), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                         return false;
                     }
 
@@ -205,7 +207,7 @@ namespace VALRETIA.SETool_CamModeler
                             bool isCAM, ModelOptions ModelOptions)
         {
 
-            PBU.SolidEdge.Model.SEAttributes attributes = new PBU.SolidEdge.Model.SEAttributes() { AttributeListName = "PBUCAMAction" };
+            VALRETIA.SolidEdge.Model.SEAttributes attributes = new VALRETIA.SolidEdge.Model.SEAttributes() { AttributeListName = "PBUCAMAction" };
             SEModel.Model model = parDoc.Models.Item(1);
             attributes.SetAttributeByName(model, ATTR_IS_CAM_MODEL, isCAM.ToString());
             attributes.SetAttributeByName(model, ATTR_GEN_MODE, ((int)(ModelOptions).GenerateMode).ToString());
@@ -221,7 +223,7 @@ namespace VALRETIA.SETool_CamModeler
 
         internal void DeleteCAMModelAttributes(SEModel.PartDocument parDoc)
         {
-            PBU.SolidEdge.Model.SEAttributes attributes = new PBU.SolidEdge.Model.SEAttributes();
+            VALRETIA.SolidEdge.Model.SEAttributes attributes = new VALRETIA.SolidEdge.Model.SEAttributes();
             attributes.AttributeListName = "PBUCAMAction";
             SEModel.Model model = parDoc.Models.Item(1);
             attributes.DeleteAttributeSetByName(model, "PBUCAMAction");
@@ -229,7 +231,7 @@ namespace VALRETIA.SETool_CamModeler
 
         internal bool GetCAMModelAttributes(SEModel.PartDocument ParDoc)
         {
-            PBU.SolidEdge.Model.SEAttributes attributes = new PBU.SolidEdge.Model.SEAttributes();
+            VALRETIA.SolidEdge.Model.SEAttributes attributes = new VALRETIA.SolidEdge.Model.SEAttributes();
             attributes.AttributeListName = "PBUCAMAction";
             SEModel.Model model = ParDoc.Models.Item(1);
             if (attributes.get_AttributesCount(model) > 0)
@@ -270,7 +272,7 @@ namespace VALRETIA.SETool_CamModeler
                         if (int.TryParse(defCalculationValue, out intValue))
                         {
                             if (Enum.IsDefined(typeof(ToolGlobalOptions.ETypeOfCalculation), intValue)
-                                && ((ToolGlobalOptions.ETypeOfCalculation)intValue != ToolGlobalOptions.ETypeOfCalculation.GenerateUndefined))
+                                && (intValue != (int)EModelGenerateMode.GenerateUndefined))
                             {
                                 // Only a defined value other than GenerateUndefined replaces the
                                 // configured default calculation; an unparsable, unknown or
@@ -337,7 +339,7 @@ namespace VALRETIA.SETool_CamModeler
             }
             catch (Exception ex)
             {
-                System.Windows.Forms.MessageBox.Show(PBUTool.ToolNls.GetNLString("Messages.ErrorFileSave", ref idx, TempFileName, ex.Message), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.ErrorFileSave", ref idx, TempFileName, ex.Message), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                 return null;
             }
         }
@@ -454,13 +456,13 @@ namespace VALRETIA.SETool_CamModeler
                                     dimerto.WriteDimensionAttribute(oSETransDim);
                                 else
                                 {
-                                    System.Windows.Forms.MessageBox.Show(PBUTool.ToolNls.GetNLString("Messages.DimensionNotFound", ref idx, dimerto.DimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                                    System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.DimensionNotFound", ref idx, dimerto.DimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                                     hasErrors = true;
                                 }
                             }
                             else
                             {
-                                System.Windows.Forms.MessageBox.Show(PBUTool.ToolNls.GetNLString("Messages.HoleNotFound", ref idx, dimerto.DimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                                System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.HoleNotFound", ref idx, dimerto.DimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                                 hasErrors = true;
                             }
                             continue;
@@ -494,13 +496,13 @@ namespace VALRETIA.SETool_CamModeler
                                     }
                                     catch (Exception)
                                     {
-                                        System.Windows.Forms.MessageBox.Show(PBUTool.ToolNls.GetNLString("Messages.DimensionNotChanged", ref idx, dimerto.DimName + "=" + dimerto.CalculatedValue.ToString()), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                                        System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.DimensionNotChanged", ref idx, dimerto.DimName + "=" + dimerto.CalculatedValue.ToString()), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                                         hasErrors = true;
                                     }
                                 }
                                 else
                                 {
-                                    System.Windows.Forms.MessageBox.Show(PBUTool.ToolNls.GetNLString("Messages.DimensionNotChanged", ref idx, dimerto.DimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                                    System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.DimensionNotChanged", ref idx, dimerto.DimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                                     hasErrors = true;
                                 }
                             }
@@ -509,7 +511,7 @@ namespace VALRETIA.SETool_CamModeler
                         }
                         else
                         {
-                            System.Windows.Forms.MessageBox.Show(PBUTool.ToolNls.GetNLString("Messages.DimensionNotFound", ref idx, dimerto.DimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                            System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.DimensionNotFound", ref idx, dimerto.DimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                             hasErrors = true;
                         }
                     }
@@ -552,13 +554,13 @@ namespace VALRETIA.SETool_CamModeler
                             }
                             else
                             {
-                                System.Windows.Forms.MessageBox.Show(PBUTool.ToolNls.GetNLString("Messages.DimensionNotFound", ref idx, tolDim.DimCamAction.DimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                                System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.DimensionNotFound", ref idx, tolDim.DimCamAction.DimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                                 hasErrors = true;
                             }
                         }
                         else
                         {
-                            System.Windows.Forms.MessageBox.Show(PBUTool.ToolNls.GetNLString("Messages.HoleNotFound", ref idx, tolDim.DimCamAction.DimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                            System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.HoleNotFound", ref idx, tolDim.DimCamAction.DimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                             hasErrors = true;
                         }
                         continue;
@@ -582,7 +584,7 @@ namespace VALRETIA.SETool_CamModeler
                     }
                     else
                     {
-                        System.Windows.Forms.MessageBox.Show(PBUTool.ToolNls.GetNLString("Messages.DimensionNotFound", ref idx, tolDim.DimInfo.Name), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                        System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.DimensionNotFound", ref idx, tolDim.DimInfo.Name), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                         hasErrors = true;
                     }
                 }
@@ -663,7 +665,7 @@ namespace VALRETIA.SETool_CamModeler
             SEFSupport.Dimension oSEParDim = null;
             oSEParDim = vars.Translate(dimName) as SEFSupport.Dimension;
             if (oSEParDim == null)
-                System.Windows.Forms.MessageBox.Show(PBUTool.ToolNls.GetNLString("Messages.DimensionNotFound", ref idx, dimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.DimensionNotFound", ref idx, dimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
             return oSEParDim;
         }
         #endregion
@@ -794,7 +796,7 @@ namespace VALRETIA.SETool_CamModeler
                     }
                     catch (Exception ex)
                     {
-                        System.Windows.Forms.MessageBox.Show(PBUTool.ToolNls.GetNLString("Messages.ErrorFileDelete", ref idx, TempFilename, ex.Message), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                        System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.ErrorFileDelete", ref idx, TempFilename, ex.Message), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                         return false;
                     }
                 }
@@ -802,7 +804,7 @@ namespace VALRETIA.SETool_CamModeler
                 {
                     if (AskTargetDelete)
                     {
-                        result = System.Windows.Forms.MessageBox.Show(PBUTool.ToolNls.GetNLString("Messages.AskFileOverwrite", ref idx, TargetFullPathName), "CAM Modeler",
+                        result = System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.AskFileOverwrite", ref idx, TargetFullPathName), "CAM Modeler",
                             System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question);
                     }
                     else
@@ -815,7 +817,7 @@ namespace VALRETIA.SETool_CamModeler
                         }
                         catch (Exception ex)
                         {
-                            System.Windows.Forms.MessageBox.Show(PBUTool.ToolNls.GetNLString("Messages.ErrorFileDelete", ref idx, TargetFileName, ex.Message), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                            System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.ErrorFileDelete", ref idx, TargetFileName, ex.Message), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                             return false;
                         }
                     }
@@ -864,14 +866,14 @@ namespace VALRETIA.SETool_CamModeler
                     }
                     catch (Exception ex)
                     {
-                        System.Windows.Forms.MessageBox.Show(PBUTool.ToolNls.GetNLString("Messages.ErrorFileDelete", ref idx, TempFilename, ex.Message), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                        System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.ErrorFileDelete", ref idx, TempFilename, ex.Message), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                         return false;
                     }
 
                 }
                 catch (Exception ex)
                 {
-                    System.Windows.Forms.MessageBox.Show(PBUTool.ToolNls.GetNLString("Messages.ErrorFileDelete", ref idx, TempFilename, ex.Message), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                    System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.ErrorFileDelete", ref idx, TempFilename, ex.Message), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                     return false;
                 }
 

@@ -1,6 +1,6 @@
 using SolidEdgeFramework_VALRETIA;
 using SolidEdgePart_VALRETIA;
-using SolidEdgeConstant_VALRETIA;
+using SolidEdgeConstants_VALRETIA;
 using SolidEdgeFrameworkSupport_VALRETIA;
 
 using VALRETIA.Framework.Text;

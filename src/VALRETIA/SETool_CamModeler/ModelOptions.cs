@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using VALRETIA.Framework.Text;
-using VALRETIA.Framework.Editors;
-using VALRETIA.Framework.ToolDescriptions;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.IO;

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using SolidEdgeFramework_VALRETIA;
 using VALRETIA.ToolsBase;
 using VALRETIA.SolidEdge.Part;
-using VALRETIA.ToolsBase.Exceptions;
 
 namespace VALRETIA.SETool_CamModeler
 {

@@ -9,8 +9,6 @@ using System.IO;
 
 using VALRETIA.Framework.Config;
 using VALRETIA.Framework.Text;
-using VALRETIA.Framework.ToolDescriptions;
-using VALRETIA.Framework.Editors;
 
 using VALRETIAToolsBase = VALRETIA.ToolsBase;
 

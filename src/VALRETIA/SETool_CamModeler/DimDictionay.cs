@@ -1,13 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SolidEdgeFramework_PBU;
-using SolidEdgeFrameworkSupport_PBU;
-using SolidEdgeConstants_PBU;
-using PBU.SolidEdge;
-using PBU.SolidEdge.Basic;
+using SolidEdgeFramework_VALRETIA;
+using SolidEdgeFrameworkSupport_VALRETIA;
+using SolidEdgeConstants_VALRETIA;
+using VALRETIA.SolidEdge;
+using VALRETIA.SolidEdge.Basic;
+using VALRETIA.ToolsBase;
 
-namespace PBU_Tool_CamModeler
+namespace VALRETIA.SETool_CamModeler
 {
     /// <summary>
     /// Dictionary of computed dimension infos, keyed by the system name of the dimension
@@ -33,6 +34,34 @@ namespace PBU_Tool_CamModeler
         /// </summary>
         private int _ProcessOption;
         private int _ProcessSteps;
+        private ModelOptions _ModelConfig;
+
+        /// <summary>
+        /// Reads dimensions (process option 2) with the display settings of the private options
+        /// </summary>
+        internal DimDictionay(ToolPrivateOptions PrivateConfig, ModelOptions ModelConfig)
+        {
+            _ModelConfig = ModelConfig;
+            ProcessOption = 2;
+            DecimalsValue = PrivateConfig.LengthDecimalCount;
+            DecimalsTolerance = PrivateConfig.LengthToleranceDecimalCount;
+            ShowValueUnits = PrivateConfig.ShowUnits;
+        }
+
+        /// <summary>
+        /// True, if the part read is a CAM model already
+        /// </summary>
+        internal bool IsCAMModel { get; private set; }
+
+        /// <summary>
+        /// True, if any dimension read has not a valid status
+        /// </summary>
+        internal bool DimensionErrorsFound { get; private set; }
+
+        /// <summary>
+        /// Number of driving dimensions that have a formula
+        /// </summary>
+        internal int DimsDrivingWithFormulaCount { get; private set; }
 
         /// <summary>
         /// Get the number of total process steps
@@ -50,7 +79,7 @@ namespace PBU_Tool_CamModeler
         {
             get
             {
-                // These properties forward to static fields of SEDimInfo and SEDimTolInfo, so
+                // These properties forward to static fields of SEDimInfo and SEDimToleranceInfo, so
                 // setting them changes the decimals for every instance, not only this dictionary.
                 return SEDimInfo.ValueDecimals;
             }
@@ -67,11 +96,11 @@ namespace PBU_Tool_CamModeler
         {
             get
             {
-                return SEDimTolInfo.ToleranceDecimals;
+                return SEDimToleranceInfo.ToleranceDecimals;
             }
             set
             {
-                SEDimTolInfo.ToleranceDecimals = value;
+                SEDimToleranceInfo.ToleranceDecimals = value;
             }
         }
 
@@ -134,11 +163,12 @@ namespace PBU_Tool_CamModeler
         /// e.g. just to calculate max, mean, min tolerance values (not included in plain SE Dimension objects)
         /// </summary>
         /// <param name="PartDoc"></param>
-        internal void ReadPartDims(SolidEdgePart_PBU.PartDocument PartDoc)
+        internal void ReadPartDims(SolidEdgePart_VALRETIA.PartDocument PartDoc, bool isCAMModel)
         {
             Variables xVars = null;
             VariableList xVarList = null;
             string ClassDefaultFile = "";
+            IsCAMModel = isCAMModel;
 
             try
             {
@@ -169,9 +199,9 @@ namespace PBU_Tool_CamModeler
 
                     // These static settings are set before any dimension is read, because each new
                     // SEComputedDimTolInfo is built with them.
-                    SEDimTolInfo.SEClassesFile = ClassDefaultFile;
-                    SEDimTolInfo.ProcessUnitTolerances = true;
-                    SEDimTolInfo.LimitDecimals = 2;
+                    SEDimToleranceInfo.SEClassesFile = ClassDefaultFile;
+                    SEDimToleranceInfo.ProcessUnitTolerances = true;
+                    SEDimToleranceInfo.LimitDecimals = 2;
                     SEDimInfo.ShowTrailingZeros = true;
 
                     // read values
@@ -185,12 +215,15 @@ namespace PBU_Tool_CamModeler
                             Dimension oDim = xVarList.Item(i) as Dimension;
                             if (oDim != null)
                             {
-                                SEComputedDimTolInfo oDimInfo = new SEComputedDimTolInfo(oDim, true);
+                                SEComputedDimTolInfo oDimInfo = new SEComputedDimTolInfo(oDim, PartDoc, _ModelConfig, isCAMModel);
                                 // Add throws on a duplicate SystemName; that dimension is then
                                 // skipped by the inner catch, so calling this twice without
                                 // clearing adds nothing new.
-                                base.Add(oDimInfo.SystemName, oDimInfo);
-                                ToolBase.ReleaseCOM(oDim);
+                                base.Add(oDimInfo.DimInfo.SystemName, oDimInfo);
+                                DimensionErrorsFound |= oDimInfo.DimInfo.Status != DimStatusConstants.igDimValid;
+                                if (oDimInfo.DimInfo.IsDriving && oDimInfo.DimInfo.Formula != "")
+                                    DimsDrivingWithFormulaCount++;
+                                ToolBaseFunctions.ReleaseCOM(oDim);
                             }
                         }
                         catch
@@ -202,11 +235,11 @@ namespace PBU_Tool_CamModeler
             catch (Exception)
             { }
 
-            ToolBase.ReleaseCOM(xVarList);
-            ToolBase.ReleaseCOM(xVars);
+            ToolBaseFunctions.ReleaseCOM(xVarList);
+            ToolBaseFunctions.ReleaseCOM(xVars);
             // Also releases the caller's PartDoc reference, so the caller must not use that object
             // afterwards.
-            ToolBase.ReleaseCOM(PartDoc);
+            ToolBaseFunctions.ReleaseCOM(PartDoc);
         }
 
         /// <summary>
@@ -218,7 +251,7 @@ namespace PBU_Tool_CamModeler
             foreach (SEComputedDimTolInfo oDimInfo in this.Values)
             {
                 // A dimension counts only when it is selected and its method is not none.
-                if (oDimInfo.Selected && oDimInfo.DimAction.Process)
+                if (oDimInfo.IsSelected && oDimInfo.DimCamAction.DoCalculation)
                 {
                     return true;
                 }
