@@ -175,6 +175,10 @@ namespace VALRETIA.SETool_CamModeler
                 StringReader sr = new StringReader(serialString);
                 conf = serializer.Deserialize(sr) as ToolPrivateOptions;
                 sr.Close();
+                // XmlSerializer adds the stored widths to the default list: only the stored ones stay
+                int defaultCount = new ToolPrivateOptions().ListColumnWidth.Count;
+                if (conf.ListColumnWidth.Count > defaultCount)
+                    conf.ListColumnWidth.RemoveRange(0, defaultCount);
             }
             return conf;
         }
