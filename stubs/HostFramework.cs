@@ -67,8 +67,8 @@ namespace SolidEdgeFrameworkSupport_VALRETIA
             get { return _value; }
             set
             {
-                if (!Constraint)
-                    throw new InvalidOperationException("A driven dimension cannot be set.");
+                if (!Constraint && value != _value)
+                    throw new InvalidOperationException("A driven dimension cannot be changed.");
                 _value = value;
             }
         }

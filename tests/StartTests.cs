@@ -53,5 +53,28 @@ namespace VALRETIA.SETool_CamModeler.Tests
 			Assert.False(tool.ActiveCommand.IsRunning);
 			Assert.Empty(app.HighlightSets);
 		}
+
+		[Fact]
+		public void CommandEndsThroughIdleAndSavesDialogPlaces()
+		{
+			string folder = TestSupport.NewFolder();
+			var app = new SolidEdgeFramework_VALRETIA.Application();
+			app.Documents.Open(TestSupport.WriteBlock(folder));
+			ToolBase tool = TestSupport.Connect(app, out var addIn);
+			tool.ToolOptions.GlobalConfig.ShowInfoForm = true;
+			addIn.AddInEvents.RaiseCommand(0);
+			Form info = tool.ActiveCommand.Dialogs[1].Dialog;
+			Assert.Equal("Dimensions read. Go on to the dimension list or close.", app.StatusBar);
+			info.Location = new System.Drawing.Point(321, 123);
+
+			tool.ActiveCommand.BHandler.SwitchState(VALRETIA.ToolsBase.BehaviorHandler.ESwitchTransition.Next, (int)ToolBehavior_CamForm.ECommandStepStates.STEP_Idle);
+
+			Assert.False(tool.ActiveCommand.IsRunning);
+			Assert.True(info.IsDisposed);
+			Assert.Equal("", app.StatusBar);
+			Assert.Empty(app.HighlightSets);
+			MyProgramOptions next = new MyProgramOptions(folder, "CamMod");
+			Assert.Equal(new[] { 321, 123 }, new[] { next.PrivateConfig.Left2, next.PrivateConfig.Top2 });
+		}
 	}
 }
