@@ -224,7 +224,7 @@ namespace VALRETIA.Framework.Config
 
         /// <summary>
         /// Loads each object from the child element named after its type's XmlRoot (or its type name).
-        /// Exceptions from a Load method propagate; XmlSerializer failures for types without Load are ignored.
+        /// Exceptions from a Load method propagate; an object without a Load method keeps its values.
         /// </summary>
         private static void LoadInto(XDocument doc, IEnumerable<object> options)
         {
@@ -243,20 +243,6 @@ namespace VALRETIA.Framework.Config
                 if (load != null)
                 {
                     CopyFields(load.Invoke(option, new object[] { text }), option);
-                }
-                else
-                {
-                    try
-                    {
-                        using (StringReader reader = new StringReader(text))
-                        {
-                            CopyFields(new XmlSerializer(type).Deserialize(reader), option);
-                        }
-                    }
-                    catch (Exception)
-                    {
-                        // The object keeps its values.
-                    }
                 }
             }
         }
