@@ -99,8 +99,6 @@ namespace VALRETIA.ToolsBase
         /// <summary>Called once after the dialog is made, before it is shown.</summary>
         void InitDialog(CommandHandler CmdHandler, int DialogIndex);
 
-        DialogDisplayInformation GetDisplayInformation();
-
         public class DialogDisplayInformation
         {
             public bool Floating { get; set; }
@@ -273,12 +271,20 @@ namespace VALRETIA.ToolsBase
             IsRunning = false;
             for (int i = 0; i < Dialogs.Count; i++)
             {
-                IDialog dialog = Dialogs[i].Dialog as IDialog;
+                Form dialog = Dialogs[i].Dialog;
                 if (dialog != null)
                 {
-                    Definition.Behavior.SaveDialog(this, i, dialog.GetDisplayInformation());
-                    Dialogs[i].Dialog.Close();
-                    Dialogs[i].Dialog.Dispose();
+                    System.Drawing.Rectangle bounds = dialog.WindowState == FormWindowState.Normal ? dialog.Bounds : dialog.RestoreBounds;
+                    Definition.Behavior.SaveDialog(this, i, new IDialog.DialogDisplayInformation()
+                    {
+                        Floating = Dialogs[i].DialogFloating,
+                        Left = bounds.Left,
+                        Top = bounds.Top,
+                        Width = bounds.Width,
+                        Height = bounds.Height,
+                    });
+                    dialog.Close();
+                    dialog.Dispose();
                     Dialogs[i].Dialog = null;
                 }
             }

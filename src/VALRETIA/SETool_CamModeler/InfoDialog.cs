@@ -14,7 +14,6 @@ namespace VALRETIA.SETool_CamModeler
 	internal class InfoDialog : Form, IDialog
 	{
 		CommandHandler CmdHandler;
-		int DialogIndex;
 
 		internal Label lblFile;
 		internal Label lblDimCount;
@@ -90,7 +89,6 @@ namespace VALRETIA.SETool_CamModeler
 		public void InitDialog(CommandHandler CmdHandler, int DialogIndex)
 		{
 			this.CmdHandler = CmdHandler;
-			this.DialogIndex = DialogIndex;
 			NLS nls = CmdHandler.ToolNls;
 			ToolBehavior_CamForm behavior = CmdHandler.Definition.Behavior as ToolBehavior_CamForm;
 
@@ -109,19 +107,6 @@ namespace VALRETIA.SETool_CamModeler
 			lblCamEnabledCount.Text = dims.Values.Count(d => d.IsCAMEnabled).ToString();
 			lblSelectedCount.Text = dims.Values.Count(d => d.IsSelected).ToString();
 			lblErrors.Text = nls.NLTranslate("Form", dims.DimensionErrorsFound ? "Yes" : "No");
-		}
-
-		public IDialog.DialogDisplayInformation GetDisplayInformation()
-		{
-			Rectangle bounds = WindowState == FormWindowState.Normal ? Bounds : RestoreBounds;
-			return new IDialog.DialogDisplayInformation()
-			{
-				Floating = CmdHandler.Dialogs[DialogIndex].DialogFloating,
-				Left = bounds.Left,
-				Top = bounds.Top,
-				Width = bounds.Width,
-				Height = bounds.Height,
-			};
 		}
 
 		private void btnShowList_Click(object sender, EventArgs e)

@@ -26,7 +26,6 @@ namespace VALRETIA.SETool_CamModeler
 		static readonly string[] CalculationKeys = { "CalcNone", "CalcMax", "CalcMean", "CalcMin" };
 
 		CommandHandler CmdHandler;
-		int DialogIndex;
 		ToolBehavior_CamForm Behavior;
 		MyProgramOptions PrgOptions;
 		NLS Nls;
@@ -161,7 +160,6 @@ namespace VALRETIA.SETool_CamModeler
 		public void InitDialog(CommandHandler CmdHandler, int DialogIndex)
 		{
 			this.CmdHandler = CmdHandler;
-			this.DialogIndex = DialogIndex;
 			Behavior = CmdHandler.Definition.Behavior as ToolBehavior_CamForm;
 			PrgOptions = CmdHandler.ToolOptions as MyProgramOptions;
 			Nls = CmdHandler.ToolNls;
@@ -199,19 +197,6 @@ namespace VALRETIA.SETool_CamModeler
 				rbNewFile.Checked = true;
 
 			FillList();
-		}
-
-		public IDialog.DialogDisplayInformation GetDisplayInformation()
-		{
-			Rectangle bounds = WindowState == FormWindowState.Normal ? Bounds : RestoreBounds;
-			return new IDialog.DialogDisplayInformation()
-			{
-				Floating = CmdHandler.Dialogs[DialogIndex].DialogFloating,
-				Left = bounds.Left,
-				Top = bounds.Top,
-				Width = bounds.Width,
-				Height = bounds.Height,
-			};
 		}
 
 		#region List
