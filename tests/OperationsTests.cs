@@ -77,6 +77,42 @@ namespace VALRETIA.SETool_CamModeler.Tests
 		}
 
 		[Fact]
+		public void EachCreateWritesTheCamValues()
+		{
+			OpenBlock();
+			Assert.True(Generator.CreateCAMModel(Part.Application));
+			Generator = new CamModelGenerator(Options, Part.FullName);
+			Generator.FillActions(Dims);
+			bool created = false;
+
+			TestSupport.AnswerMessages(DialogResult.Yes, () => created = Generator.CreateCAMModel(Part.Application));
+
+			Assert.True(created);
+			Assert.Equal(0.02505, Dim(TestSupport.Open(Path.Combine(Folder, "Block_CAM_mean.par")), "Length").Value, 9);
+		}
+
+		[Fact]
+		public void CamPartHoldsTheRoundedValues()
+		{
+			Folder = TestSupport.NewFolder();
+			Part = TestSupport.Open(TestSupport.WritePart(Folder, "Round.par",
+				"Name=\"Bore\" SystemName=\"V102\" Value=\"0.02\" Class=\"H7\"",
+				"Name=\"HoleDia\" SystemName=\"V105\" Value=\"0.01\" Upper=\"+0.123\" Lower=\"0\" Hole=\"Hole 1\"",
+				"<Hole Name=\"Hole 1\" Diameter=\"0.01\"/>"));
+			Options = TestSupport.NewModelOptions();
+			Options.DefaultCalculationType = ToolGlobalOptions.ETypeOfCalculation.maxCalc;
+			Options.RoundLinToDecimals = 2;
+			Generator = new CamModelGenerator(Options, Part.FullName);
+			Generator.FillActions(TestSupport.Read(Part, Options));
+
+			Assert.True(Generator.CreateCAMModel(Part.Application));
+
+			PartDocument cam = TestSupport.Open(Path.Combine(Folder, "Round_CAM_max.par"));
+			Assert.Equal(0.02002, Dim(cam, "Bore").Value, 9);
+			Assert.Equal(0.01012, cam.Models.Item(1).Holes.Item("Hole 1").HoleData.HoleDiameter, 9);
+		}
+
+		[Fact]
 		public void ExistingTargetAnsweredNoIsKept()
 		{
 			OpenBlock();
@@ -138,6 +174,22 @@ namespace VALRETIA.SETool_CamModeler.Tests
 			Assert.Empty(length.AttributeSets);
 			Assert.Equal(0.01, Part.Models.Item(1).Holes.Item("Hole 1").HoleData.HoleDiameter, 9);
 			Assert.False(Generator.GetCAMModelAttributes(Part));
+		}
+
+		[Fact]
+		public void SetAfterInPlaceKeepsTheNominalForRestore()
+		{
+			frmMain main = TestSupport.ShowMainForm(TestSupport.WritePart(TestSupport.NewFolder(), "Block.par",
+				"Name=\"Length\" SystemName=\"V101\" Value=\"0.025\" Upper=\"+0.2\" Lower=\"-0.1\""), out ToolBase tool);
+			main.rbInPlace.Checked = true;
+			main.btnCreate.PerformClick();
+			main.lvDims.Items[0].Selected = true;
+			main.cboCalculation.SelectedIndex = (int)ToolGlobalOptions.ETypeOfCalculation.maxCalc;
+			main.btnSetCalculation.PerformClick();
+
+			main.btnRestoreNominal.PerformClick();
+
+			Assert.Equal(0.025, Dim((PartDocument)tool.ActiveCommand.SEApplication.ActiveDocument, "Length").Value, 9);
 		}
 
 		[Fact]

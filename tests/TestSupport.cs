@@ -86,6 +86,21 @@ namespace VALRETIA.SETool_CamModeler.Tests
 		}
 
 		/// <summary>
+		/// Opens the part in a new host, starts the command with the info form and goes on to the
+		/// dimension list.
+		/// </summary>
+		internal static frmMain ShowMainForm(string path, out ToolBase tool)
+		{
+			var app = new SolidEdgeFramework_VALRETIA.Application();
+			app.Documents.Open(path);
+			tool = Connect(app, out var addIn);
+			tool.ToolOptions.GlobalConfig.ShowInfoForm = true;
+			addIn.AddInEvents.RaiseCommand(0);
+			((InfoDialog)tool.ActiveCommand.Dialogs[1].Dialog).btnShowList.PerformClick();
+			return (frmMain)tool.ActiveCommand.Dialogs[0].Dialog;
+		}
+
+		/// <summary>
 		/// Runs the action, answers each message box it shows and returns the messages' texts.
 		/// </summary>
 		internal static List<string> AnswerMessages(DialogResult answer, Action action)

@@ -189,13 +189,17 @@ namespace VALRETIA.SETool_CamModeler
 
 		#region Read and write Attributes
 
+		/// <summary>
+		/// isNominal tells whether the dimension holds its nominal value; the action's own flag
+		/// stays as read, since a CAM file's copy takes the attribute while the part read keeps
+		/// its nominal values.
+		/// </summary>
 		public void WriteDimensionAttribute(Dimension SEDim, bool isNominal = false)
 		{
-			_DimensionHasNominalValue = isNominal;
 			//Attribut erstellen
 			Attrs = new SEAttributes();
 			Attrs.AttributeListName = "PBUCAMAction";
-			Attrs.SetAttributeByName(SEDim, ATTR_HAS_NOMINAL, this.DimensionHasNominalValue.ToString());
+			Attrs.SetAttributeByName(SEDim, ATTR_HAS_NOMINAL, isNominal.ToString());
 			Attrs.SetAttributeByName(SEDim,ATTR_NOMINAL_VALUE, this.DimNominalValue);
 			Attrs.SetAttributeByName(SEDim, ATTR_DECIMALS, this.DecimalsRound.ToString());
 			Attrs.SetAttributeByName(SEDim, ATTR_CALCULATION, ((int)this.CalculationOption).ToString());

@@ -490,13 +490,13 @@ namespace VALRETIA.SETool_CamModeler
                                 {
                                     try
                                     {
-                                        oSETransDim.Value = dimerto.CalculatedValue;
+                                        oSETransDim.Value = dimerto.CalcRoundedValue;
                                         oSETransDim.SetComment("CAM Modeler: set to " + dimerto.CalculationOption);
                                         dimerto.WriteDimensionAttribute(oSETransDim);
                                     }
                                     catch (Exception)
                                     {
-                                        System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.DimensionNotChanged", ref idx, dimerto.DimName + "=" + dimerto.CalculatedValue.ToString()), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                                        System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.DimensionNotChanged", ref idx, dimerto.DimName + "=" + dimerto.CalcRoundedValue.ToString()), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                                         hasErrors = true;
                                     }
                                 }
@@ -873,7 +873,7 @@ namespace VALRETIA.SETool_CamModeler
                 }
                 catch (Exception ex)
                 {
-                    System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.ErrorFileDelete", ref idx, TempFilename, ex.Message), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                    System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.ErrorFileSave", ref idx, System.IO.Path.Combine(TargetPath, TargetFileName), ex.Message), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                     return false;
                 }
 

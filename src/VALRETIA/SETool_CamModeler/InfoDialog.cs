@@ -19,7 +19,6 @@ namespace VALRETIA.SETool_CamModeler
 		internal Label lblDimCount;
 		internal Label lblCamEnabledCount;
 		internal Label lblSelectedCount;
-		internal Label lblErrors;
 		internal Button btnShowList;
 		internal Button btnClose;
 
@@ -33,7 +32,7 @@ namespace VALRETIA.SETool_CamModeler
 			MaximizeBox = false;
 			MinimizeBox = false;
 			ShowInTaskbar = false;
-			ClientSize = new Size(400, 170);
+			ClientSize = new Size(400, 146);
 
 			TableLayoutPanel tlpInfo = new TableLayoutPanel();
 			tlpInfo.Dock = DockStyle.Fill;
@@ -46,7 +45,6 @@ namespace VALRETIA.SETool_CamModeler
 			lblDimCount = AddInfoRow(tlpInfo, "Dimensions");
 			lblCamEnabledCount = AddInfoRow(tlpInfo, "CamEnabled");
 			lblSelectedCount = AddInfoRow(tlpInfo, "Selected");
-			lblErrors = AddInfoRow(tlpInfo, "Errors");
 
 			FlowLayoutPanel pnlButtons = new FlowLayoutPanel();
 			pnlButtons.Dock = DockStyle.Bottom;
@@ -106,7 +104,6 @@ namespace VALRETIA.SETool_CamModeler
 			lblDimCount.Text = dims.Count.ToString();
 			lblCamEnabledCount.Text = dims.Values.Count(d => d.IsCAMEnabled).ToString();
 			lblSelectedCount.Text = dims.Values.Count(d => d.IsSelected).ToString();
-			lblErrors.Text = nls.NLTranslate("Form", dims.DimensionErrorsFound ? "Yes" : "No");
 		}
 
 		private void btnShowList_Click(object sender, EventArgs e)

@@ -6,7 +6,7 @@ namespace VALRETIA.SETool_CamModeler
 	static class PartHoles
 	{
 		/// <summary>
-		/// Sets the diameter of the action's hole feature to the calculated value (ToCam) or back
+		/// Sets the diameter of the action's hole feature to the rounded CAM value (ToCam) or back
 		/// to the nominal value; false when the hole or its data is not found.
 		/// </summary>
 		internal static bool SetHoleDimension(CamDimAction DimAction, SolidEdgePart_VALRETIA.PartDocument PartDoc, bool ToCam)
@@ -14,7 +14,7 @@ namespace VALRETIA.SETool_CamModeler
 			SolidEdgePart_VALRETIA.Hole hole = PartDoc.Models.Item(1).Holes.Item(DimAction.HoleFeatureName);
 			if (hole == null || hole.HoleData == null)
 				return false;
-			hole.HoleData.HoleDiameter = ToCam ? DimAction.CalculatedValue : DimAction.DimNominalValue;
+			hole.HoleData.HoleDiameter = ToCam ? DimAction.CalcRoundedValue : DimAction.DimNominalValue;
 			return true;
 		}
 	}

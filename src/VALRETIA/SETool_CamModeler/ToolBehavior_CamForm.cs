@@ -73,6 +73,8 @@ namespace VALRETIA.SETool_CamModeler
 				// The dimensions must be read before the checks below, because IsCAMModel and
 				// DimensionErrorsFound are only set by this read.
 				DimDict.ReadPartDims(SEPartDoc, PrgOptions.ModelGenerator.GetCAMModelAttributes(SEPartDoc));
+				// ReadPartDims released the part document: it is taken again
+				SEPartDoc = BHandler.Parent.SEApplication.ActiveDocument as SolidEdgePart_VALRETIA.PartDocument;
 				Highlight = new SEHighlight();
 
 				Highlight.InitHighlight(BHandler.Parent.SEApplication);

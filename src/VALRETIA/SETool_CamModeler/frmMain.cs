@@ -66,7 +66,6 @@ namespace VALRETIA.SETool_CamModeler
 			lvDims.MultiSelect = true;
 			lvDims.ItemCheck += lvDims_ItemCheck;
 			lvDims.ItemChecked += lvDims_ItemChecked;
-			lvDims.SelectedIndexChanged += lvDims_SelectedIndexChanged;
 
 			FlowLayoutPanel pnlCalculation = new FlowLayoutPanel();
 			pnlCalculation.Dock = DockStyle.Bottom;
@@ -183,7 +182,7 @@ namespace VALRETIA.SETool_CamModeler
 
 			foreach (string key in CalculationKeys)
 				cboCalculation.Items.Add(Nls.NLTranslate("Form", key));
-			cboCalculation.SelectedIndex = (int)ToolGlobalOptions.ETypeOfCalculation.meanCalc;
+			cboCalculation.SelectedIndex = (int)ModelConfig.DefaultCalculationType;
 
 			// The handlers write into the model options, which already hold these values.
 			pgOutput.SelectedObject = ModelConfig;
@@ -277,24 +276,8 @@ namespace VALRETIA.SETool_CamModeler
 		}
 
 		/// <summary>
-		/// The combo shows the calculation of the first selected row that can take a CAM value.
-		/// </summary>
-		private void lvDims_SelectedIndexChanged(object sender, EventArgs e)
-		{
-			foreach (ListViewItem item in lvDims.SelectedItems)
-			{
-				SEComputedDimTolInfo dim = (SEComputedDimTolInfo)item.Tag;
-				int idx = (int)dim.DimCamAction.CalculationOption;
-				if (dim.IsCAMEnabled && idx < cboCalculation.Items.Count)
-				{
-					cboCalculation.SelectedIndex = idx;
-					break;
-				}
-			}
-		}
-
-		/// <summary>
-		/// Sets the chosen calculation on the selected rows that can take a CAM value.
+		/// Sets the chosen calculation on the selected rows that can take a CAM value; a row that
+		/// already holds a CAM value keeps it, so its stored nominal value is not lost.
 		/// </summary>
 		private void btnSetCalculation_Click(object sender, EventArgs e)
 		{
@@ -304,7 +287,7 @@ namespace VALRETIA.SETool_CamModeler
 			foreach (ListViewItem item in lvDims.SelectedItems)
 			{
 				SEComputedDimTolInfo dim = (SEComputedDimTolInfo)item.Tag;
-				if (!dim.IsCAMEnabled)
+				if (!dim.IsCAMEnabled || !dim.DimCamAction.DimensionHasNominalValue)
 					continue;
 				dim.SetCalculation(calculation);
 				FillRow(item);
@@ -327,6 +310,8 @@ namespace VALRETIA.SETool_CamModeler
 		{
 			Behavior.DimDict = new DimDictionay(PrivateConfig, ModelConfig);
 			Behavior.DimDict.ReadPartDims(Behavior.SEPartDoc, PrgOptions.ModelGenerator.GetCAMModelAttributes(Behavior.SEPartDoc));
+			// ReadPartDims released the part document: it is taken again
+			Behavior.SEPartDoc = CmdHandler.SEApplication.ActiveDocument as SolidEdgePart_VALRETIA.PartDocument;
 			FillList();
 		}
 
@@ -369,7 +354,8 @@ namespace VALRETIA.SETool_CamModeler
 
 		/// <summary>
 		/// A new generator takes the current model options; then either a new CAM file is written
-		/// or the CAM values are set in this part, which is marked as a CAM model.
+		/// or the CAM values are set in this part, which is marked as a CAM model when all of them
+		/// were set.
 		/// </summary>
 		private void btnCreate_Click(object sender, EventArgs e)
 		{
@@ -384,9 +370,11 @@ namespace VALRETIA.SETool_CamModeler
 					SetStatus("NothingToApply");
 					return;
 				}
-				gen.ApplyCamDimensions(Behavior.SEPartDoc);
-				gen.SetCAMModelAttributes(Behavior.SEPartDoc, true, ModelConfig);
-				SetStatus("CamValuesApplied");
+				if (gen.ApplyCamDimensions(Behavior.SEPartDoc))
+				{
+					gen.SetCAMModelAttributes(Behavior.SEPartDoc, true, ModelConfig);
+					SetStatus("CamValuesApplied");
+				}
 				ReadDimensions();
 			}
 			else
