@@ -61,7 +61,12 @@ namespace HostExample
 
             tools.Items.Add(new ToolStripSeparator());
             var save = new ToolStripButton("Save part") { Enabled = doc != null };
-            save.Click += (s, e) => (app.ActiveDocument as PartDocument)?.Save();
+            // A host command: a running add-in command is deactivated while it saves.
+            save.Click += (s, e) => app.RunHostCommand(() =>
+            {
+                (app.ActiveDocument as PartDocument)?.Save();
+                app.StatusBar = "Part saved";
+            });
             tools.Items.Add(save);
 
             // Enabled state asked from the add-in when the host is idle.

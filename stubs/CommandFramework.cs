@@ -151,7 +151,7 @@ namespace VALRETIA.ToolsBase
         /// <summary>Continue keeps the command running; True or False ends it.</summary>
         public enum EStateResult { Continue, True, False }
 
-        public enum ESwitchTransition { Empty, Next, Back }
+        public enum ESwitchTransition { Empty, Next }
 
         internal BehaviorHandler(CommandHandler parent)
         {
@@ -162,13 +162,11 @@ namespace VALRETIA.ToolsBase
         public string UserPrompt { get; set; } = "";
         /// <summary>While set, ActivateDialog hides the dialog instead of showing it.</summary>
         public bool FormHiddenBySteps { get; set; }
-        public int CurrentStep { get; private set; }
 
         public EStateResult SwitchState(ESwitchTransition Transition, int NewStep)
         {
             int switchTo = NewStep;
             EStateResult result = Parent.Definition.Behavior.SwitchFunction(this, NewStep, ref switchTo);
-            CurrentStep = NewStep;
             if (result == EStateResult.Continue && switchTo != NewStep)
                 return SwitchState(ESwitchTransition.Next, switchTo);
             if (result != EStateResult.Continue)
@@ -216,14 +214,12 @@ namespace VALRETIA.ToolsBase
         public bool IsRunning { get; private set; }
         public BehaviorHandler BHandler { get { return _BHandler; } }
 
-        /// <summary>Raised once when the command has ended.</summary>
-        public event EventHandler CommandTerminated;
-
         /// <summary>Starts the command: dialog places, command bar, then the behaviour's first step.</summary>
         public void Run()
         {
             IsRunning = true;
             _BHandler = new BehaviorHandler(this);
+            SEApplication.CommandActivation += OnCommandActivation;
             if (Definition.DoDialog)
             {
                 for (int i = 0; i < Definition.DialogTypes.Count; i++)
@@ -288,13 +284,23 @@ namespace VALRETIA.ToolsBase
                     Dialogs[i].Dialog = null;
                 }
             }
+            SEApplication.CommandActivation -= OnCommandActivation;
+            ToolBaseFunctions.SetStatusBar(SEApplication, "");
             ToolOptions.SavePrivateOptions();
             if (_PostActions != null)
             {
                 _PostActions.IsPostActionsNeeded(Definition.CommandId);
                 _PostActions.ClearActions();
             }
-            CommandTerminated?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>A host command deactivates the running command and reactivates it when done.</summary>
+        private void OnCommandActivation(bool active)
+        {
+            if (active)
+                Definition.Behavior.ReactivateEventFunction(_BHandler);
+            else
+                Definition.Behavior.DeactivateEventFunction(_BHandler);
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in of the CAD host (Solid Edge): application, documents, variables, dimensions, add-in object.
-// Plain: no geometry, no solver, no translators. Only the members the add-in and its host example call.
+// Plain: no geometry, no solver, no translators. Only the members that the add-in, the replacement of
+// the maker's libraries and the host example call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -95,7 +96,14 @@ namespace SolidEdgeFramework_VALRETIA
     public class AttributeSets : Dictionary<string, AttributeSet> { }
 
     /// <summary>One attribute set: attribute name to value (string or double).</summary>
-    public class AttributeSet : Dictionary<string, object> { }
+    public class AttributeSet : Dictionary<string, object>
+    {
+        /// <summary>A value as text; a double round-trips exactly.</summary>
+        public static string Text(object value)
+        {
+            return value is double ? ((double)value).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+    }
 
     /// <summary>A local variable of the variable table (not a dimension).</summary>
     public class Variable
@@ -145,8 +153,7 @@ namespace SolidEdgeFramework_VALRETIA
 
     public class View
     {
-        public int FitCount { get; private set; }
-        public void Fit() { FitCount++; }
+        public void Fit() { }
     }
 
     public class Window
@@ -157,7 +164,6 @@ namespace SolidEdgeFramework_VALRETIA
     public class Windows
     {
         private readonly Window _window = new Window();
-        public int Count { get { return 1; } }
         public object Item(int index) { return _window; }
     }
 
@@ -176,15 +182,14 @@ namespace SolidEdgeFramework_VALRETIA
     public class Environment
     {
         public string Name { get; set; }
-        public string CATID { get; set; }
     }
 
     public class Environments
     {
         private readonly List<Environment> _items = new List<Environment>()
         {
-            new Environment() { Name = "Part", CATID = "{26618396-09D6-11d1-BA07-080036230602}" },
-            new Environment() { Name = "SyncPart", CATID = "{D9B0BB85-3A6C-4086-A0BB-88A1AAD57A58}" },
+            new Environment() { Name = "Part" },
+            new Environment() { Name = "SyncPart" },
         };
         public int Count { get { return _items.Count; } }
         public Environment Item(int index) { return _items[index - 1]; }
@@ -207,7 +212,7 @@ namespace SolidEdgeFramework_VALRETIA
         }
     }
 
-    public class Documents : IEnumerable
+    public class Documents
     {
         private readonly Application _app;
         internal readonly List<SolidEdgePart_VALRETIA.PartDocument> Items = new List<SolidEdgePart_VALRETIA.PartDocument>();
@@ -222,8 +227,6 @@ namespace SolidEdgeFramework_VALRETIA
             _app.Active = doc;
             return doc;
         }
-
-        public IEnumerator GetEnumerator() { return Items.GetEnumerator(); }
     }
 
     public class Application
@@ -253,6 +256,17 @@ namespace SolidEdgeFramework_VALRETIA
 
         public object ActiveDocument { get { return Active; } }
 
+        /// <summary>Raised with false before a host command runs and with true after it: a running add-in command is deactivated meanwhile.</summary>
+        public event Action<bool> CommandActivation;
+
+        /// <summary>Runs a command of the host's own.</summary>
+        public void RunHostCommand(Action command)
+        {
+            CommandActivation?.Invoke(false);
+            command();
+            CommandActivation?.Invoke(true);
+        }
+
         public DocumentTypeConstants ActiveDocumentType
         {
             get { return Active == null ? DocumentTypeConstants.igUnknownDocument : Active.Type; }
@@ -273,7 +287,6 @@ namespace SolidEdgeFramework_VALRETIA
         public int CommandID { get; set; }
         public string Caption { get; set; }
         public string ToolTip { get; set; }
-        public string CommandBarName { get; set; }
     }
 
     public delegate void AddInEventsOnCommand(int CommandID);
@@ -333,7 +346,7 @@ namespace SolidEdgeFramework_VALRETIA
 
         public CommandBarButton AddCommandBarButton(string EnvCatID, string CommandBarName, int CommandID, string Caption, string ToolTip)
         {
-            CommandBarButton button = new CommandBarButton() { EnvCatID = EnvCatID, CommandBarName = CommandBarName, CommandID = CommandID, Caption = Caption, ToolTip = ToolTip };
+            CommandBarButton button = new CommandBarButton() { EnvCatID = EnvCatID, CommandID = CommandID, Caption = Caption, ToolTip = ToolTip };
             CommandBarButtons.Add(button);
             return button;
         }

@@ -22,8 +22,16 @@ namespace SolidEdgePart_VALRETIA
 
     public class HoleData
     {
+        /// <summary>The dimension that names the hole: it takes the diameter.</summary>
+        internal Dimension Dimension;
+        private double _diameter;
+
         /// <summary>Diameter in metres.</summary>
-        public double HoleDiameter { get; set; }
+        public double HoleDiameter
+        {
+            get { return _diameter; }
+            set { _diameter = value; Dimension?.LoadValue(value); }
+        }
     }
 
     /// <summary>A hole feature; HoleData is null for a hole without diameter data.</summary>
@@ -48,7 +56,6 @@ namespace SolidEdgePart_VALRETIA
     public class Models
     {
         internal readonly Model Model = new Model();
-        public int Count { get { return 1; } }
         public Model Item(int index) { return Model; }
     }
 
@@ -108,7 +115,7 @@ namespace SolidEdgePart_VALRETIA
         internal static PartDocument Load(Application app, string fileName)
         {
             XElement root = XDocument.Load(fileName).Root;
-            PartDocument doc = new PartDocument() { Application = app, FullName = Path.GetFullPath(fileName) };
+            PartDocument doc = new PartDocument() { Application = app, FullName = Path.IsPathRooted(fileName) ? fileName : Path.GetFullPath(fileName) };
             if ((string)root.Attribute("Type") == "SyncPart")
                 doc.Type = DocumentTypeConstants.igSyncPartDocument;
             int n = 100;
@@ -143,7 +150,8 @@ namespace SolidEdgePart_VALRETIA
                 {
                     Name = (string)x.Attribute("Name"),
                     IsUserPattern = (string)x.Attribute("UserPattern") == "true",
-                    HoleData = x.Attribute("Diameter") == null ? null : new HoleData() { HoleDiameter = ParseDouble(x.Attribute("Diameter")) },
+                    HoleData = x.Attribute("Diameter") == null ? null : new HoleData() { HoleDiameter = ParseDouble(x.Attribute("Diameter")),
+                        Dimension = doc.Variables.Dimensions.FirstOrDefault(d => d.HoleFeatureName == (string)x.Attribute("Name")) },
                 });
             foreach (XElement x in root.Elements("RefPlane"))
                 doc.RefPlanes.Add(new RefPlane() { Name = (string)x.Attribute("Name"), Visible = (string)x.Attribute("Visible") != "false" });
@@ -209,7 +217,7 @@ namespace SolidEdgePart_VALRETIA
                 owner.Add(new XElement("AttributeSet", new XAttribute("Name", s.Key),
                     s.Value.Select(a => new XElement("Attribute", new XAttribute("Name", a.Key),
                         new XAttribute("Type", a.Value is double ? "double" : "string"),
-                        new XAttribute("Value", Convert.ToString(a.Value, Inv))))));
+                        new XAttribute("Value", AttributeSet.Text(a.Value))))));
         }
 
         private static double ParseDouble(XAttribute a)

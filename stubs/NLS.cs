@@ -19,7 +19,6 @@ namespace VALRETIA.Framework.Text
         /// <summary>Reads the file; a missing or unreadable file gives an empty table.</summary>
         public NLS(string languageFile)
         {
-            FileName = languageFile;
             string[] lines;
             try
             {
@@ -52,8 +51,6 @@ namespace VALRETIA.Framework.Text
                 _texts[section.Length > 0 ? section + "." + key : key] = text;
             }
         }
-
-        public string FileName { get; }
 
         /// <summary>Returns the text of key, or the key itself with rc 1 when it is missing.</summary>
         public string GetNLString(string key, out int rc)

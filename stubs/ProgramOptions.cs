@@ -32,7 +32,6 @@ namespace VALRETIA.ToolsBase
 
         public ToolOptions(string GPath, string ToolName)
         {
-            GlobalPath = GPath;
             OptionsFilename = ToolName + "_global.xml";
             _Options = new ProgramOptions(ToolName)
             {
@@ -42,16 +41,11 @@ namespace VALRETIA.ToolsBase
             };
         }
 
-        public bool GlobalPrefError => _GlobalPrefError;
-
         /// <summary>File name (without folder) of the global options file: ToolName + "_global.xml".</summary>
         public string OptionsFilename { get; }
 
         /// <summary>Sub folder of ApplicationData that holds the private and upgrade files.</summary>
         public string PrivateConfigFileSubPath => Path.Combine("VALRETIA", "VALRETIA_Tools");
-
-        /// <summary>Folder of the global options file, as given to the constructor.</summary>
-        public string GlobalPath { get; }
 
         private static string AppDataPath => Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
 
@@ -143,9 +137,9 @@ namespace VALRETIA.Framework.Config
         /// <summary>
         /// Loads the global objects from GlobalFileName. Returns false (GlobalInitialized false) when the
         /// file cannot be read, or when it is missing and GlobalOptType is FileDefault. A missing file with
-        /// CurUser is written with the current (default) values.
+        /// CurUser is written with the current (default) values; the flag is not used.
         /// </summary>
-        public bool InitializeGlobal(bool createIfMissing)
+        public bool InitializeGlobal(bool unused)
         {
             GlobalInitialized = false;
             if (string.IsNullOrEmpty(GlobalFileName) || !File.Exists(GlobalFileName))

@@ -63,8 +63,6 @@ namespace VALRETIA.SolidEdge.Basic
             return ToInternalValue(Math.Round(ToDisplayValue(internalValue), decimals, MidpointRounding.AwayFromZero));
         }
 
-        public string ValueString { get { return ToValueString(InternalValue, ValueDecimals); } }
-
         /// <summary>An internal value as display text with unit, e.g. "25.05 mm".</summary>
         public string ToValueString(double internalValue, int decimals)
         {
@@ -118,9 +116,6 @@ namespace VALRETIA.SolidEdge.Basic
         /// <summary>Limits in internal units.</summary>
         public double UpperLimit { get { return ToInternalValue(Value + UpperTol); } }
         public double LowerLimit { get { return ToInternalValue(Value + LowerTol); } }
-
-        public string UpperLimitString { get { return HasTolerance ? ToValueString(UpperLimit, LimitDecimals) : ""; } }
-        public string LowerLimitString { get { return HasTolerance ? ToValueString(LowerLimit, LimitDecimals) : ""; } }
 
         /// <summary>The class name, or the deviations such as "+0.20/-0.10".</summary>
         public string ToleranceString
@@ -203,7 +198,7 @@ namespace VALRETIA.SolidEdge.Model
         {
             AttributeSet set = ListOf(owner, false);
             object value;
-            return set != null && set.TryGetValue(name, out value) ? Convert.ToString(value, CultureInfo.InvariantCulture) : "";
+            return set != null && set.TryGetValue(name, out value) ? AttributeSet.Text(value) : "";
         }
 
         /// <summary>The value as a number, or 0 when it is missing or not a number.</summary>

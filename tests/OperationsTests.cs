@@ -129,6 +129,24 @@ namespace VALRETIA.SETool_CamModeler.Tests
 		}
 
 		[Fact]
+		public void FailedSaveLeavesTheTempCopyThatStopsTheNextCreate()
+		{
+			OpenBlock();
+			Options.UserDefinedPath = true;
+			Options.OutFilePath = Path.Combine(Folder, "missing");
+			Generator = new CamModelGenerator(Options, Part.FullName);
+			Generator.FillActions(Dims);
+
+			bool created = true, again = true;
+
+			var messages = TestSupport.AnswerMessages(DialogResult.OK, () => { created = Generator.CreateCAMModel(Part.Application); again = Generator.CreateCAMModel(Part.Application); });
+
+			Assert.False(created || again);
+			Assert.StartsWith("The file " + Path.Combine(Folder, "missing", "Block_CAM_mean.par") + " could not be saved", messages[0]);
+			Assert.Equal("The temporary CAM file is open. Close it and start again.", messages[1]);
+		}
+
+		[Fact]
 		public void DrivenDimensionIsReportedAndFails()
 		{
 			OpenBlock();
@@ -154,6 +172,7 @@ namespace VALRETIA.SETool_CamModeler.Tests
 			Assert.Equal(0.02505, Dim(Part, "Length").Value, 9);
 			Assert.Equal("+0.2", Dim(Part, "Length").PrimaryUpperTolerance);
 			Assert.Equal(0.01005, Part.Models.Item(1).Holes.Item("Hole 1").HoleData.HoleDiameter, 9);
+			Assert.Equal(0.01005, Dim(Part, "HoleDia").Value, 9);
 			Assert.True(Generator.GetCAMModelAttributes(Part));
 		}
 
