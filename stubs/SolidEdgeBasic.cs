@@ -57,9 +57,14 @@ namespace VALRETIA.SolidEdge.Basic
             return IsAngular ? internalValue * 180.0 / Math.PI : internalValue * 1000.0;
         }
 
-        /// <summary>Rounds an internal value to that many decimals of the display unit.</summary>
+        /// <summary>
+        /// Rounds an internal value to that many decimals of the display unit; a length is rounded
+        /// in metres (three decimals more), so that 20.05 mm is stored as 0.02005.
+        /// </summary>
         public double ToRoundedInternalValue(double internalValue, int decimals)
         {
+            if (!IsAngular)
+                return Math.Round(internalValue, decimals + 3, MidpointRounding.AwayFromZero);
             return ToInternalValue(Math.Round(ToDisplayValue(internalValue), decimals, MidpointRounding.AwayFromZero));
         }
 
