@@ -99,7 +99,7 @@ namespace SolidEdgeFramework_VALRETIA
     public class AttributeSet : Dictionary<string, object>
     {
         /// <summary>A value as text; a double round-trips exactly.</summary>
-        public static string Text(object value)
+        internal static string Text(object value)
         {
             return value is double ? ((double)value).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(value, CultureInfo.InvariantCulture);
         }

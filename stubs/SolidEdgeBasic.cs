@@ -17,7 +17,7 @@ namespace VALRETIA.SolidEdge.Basic
     {
         protected static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
-        /// <summary>Decimals of the value strings.</summary>
+        /// <summary>Decimals of the value strings; kept for the caller, as no value string is made here.</summary>
         public static int ValueDecimals { get; set; } = 2;
         /// <summary>False drops trailing zeros from the value strings (25.50 becomes 25.5).</summary>
         public static bool ShowTrailingZeros { get; set; } = true;
@@ -86,7 +86,7 @@ namespace VALRETIA.SolidEdge.Basic
         public static string SEClassesFile { get; set; } = "";
         /// <summary>False ignores the plus/minus tolerance strings; classes are still read.</summary>
         public static bool ProcessUnitTolerances { get; set; } = true;
-        /// <summary>Decimals of the limit strings.</summary>
+        /// <summary>Decimals of the limit strings; kept for the caller, as no limit string is made here.</summary>
         public static int LimitDecimals { get; set; } = 2;
         /// <summary>Decimals of the tolerance string.</summary>
         public static int ToleranceDecimals { get; set; } = 2;
