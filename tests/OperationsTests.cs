@@ -129,7 +129,7 @@ namespace VALRETIA.SETool_CamModeler.Tests
 		}
 
 		[Fact]
-		public void FailedSaveLeavesTheTempCopyThatStopsTheNextCreate()
+		public void FailedSaveClosesTheTempCopy()
 		{
 			OpenBlock();
 			Options.UserDefinedPath = true;
@@ -142,8 +142,10 @@ namespace VALRETIA.SETool_CamModeler.Tests
 			var messages = TestSupport.AnswerMessages(DialogResult.OK, () => { created = Generator.CreateCAMModel(Part.Application); again = Generator.CreateCAMModel(Part.Application); });
 
 			Assert.False(created || again);
-			Assert.StartsWith("The file " + Path.Combine(Folder, "missing", "Block_CAM_mean.par") + " could not be saved", messages[0]);
-			Assert.Equal("The temporary CAM file is open. Close it and start again.", messages[1]);
+			Assert.Equal(2, messages.Count(m => m.StartsWith("The file " + Path.Combine(Folder, "missing", "Block_CAM_mean.par") + " could not be saved")));
+			Assert.Same(Part, Part.Application.ActiveDocument);
+			Assert.Equal(1, Part.Application.Documents.Count);
+			Assert.False(File.Exists(Generator.CamFileHandler.BuildTempFileName("", "")));
 		}
 
 		[Fact]

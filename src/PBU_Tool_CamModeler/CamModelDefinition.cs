@@ -331,6 +331,9 @@ namespace PBU_Tool_CamModeler
                             }
                             else
                             {
+                                // The unsaved copy is closed and its temp file removed.
+                                oNewDoc.Close(false, Type.Missing, Type.Missing);
+                                System.IO.File.Delete(TempFileName);
                                 SEAppl.DisplayAlerts = true;
                                 return false;
                             }
@@ -490,7 +493,7 @@ namespace PBU_Tool_CamModeler
                     catch (Exception ex)
                     {
                         MessageBox.Show(PBUTool.MyNLS.GetNLString("Messages.ErrorFileDelete", ref iLangID,
-                                                                   TargetFileName, ex.Message),
+                                                                   TargetFilename, ex.Message),
                                         "CAM Modeler", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return false;
                     }
@@ -618,7 +621,7 @@ namespace PBU_Tool_CamModeler
                 try
                 {   // delete tolernace in any (!) dimension
                     xDim.UseStandardLimitAndFitTolerance = false;
-                    xDim.DisplayType = DimDispTypeConstants.igDimDispLimitsAndFitTolerance;
+                    xDim.DisplayType = DimDispTypeConstants.igDimDisplayTypeNominal;
                     xDim.PrimaryLowerTolerance = string.Empty;
                     xDim.PrimaryUpperTolerance = string.Empty;
                     xDim.PrimaryToleranceSymbol = string.Empty;
@@ -699,9 +702,18 @@ namespace PBU_Tool_CamModeler
             }
             catch (Exception ex)
             {
-                MessageBox.Show(PBUTool.MyNLS.GetNLString("Messages.ErrorFileDelete", ref iLangID,
-                                                               TempFilename, ex.Message),
+                MessageBox.Show(PBUTool.MyNLS.GetNLString("Messages.ErrorFileSave", ref iLangID,
+                                                               Path.Combine(this.TargetPath, this.TargetFileName), ex.Message),
                                 "CAM Modeler", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                // The copy that could not be saved is closed and its temp file removed.
+                try
+                {
+                    oNewDoc.Close(false, Type.Missing, Type.Missing);
+                    System.IO.File.Delete(TempFilename);
+                }
+                catch (Exception)
+                {
+                }
                 return false;
             }
         }

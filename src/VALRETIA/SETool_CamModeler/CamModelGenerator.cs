@@ -151,6 +151,9 @@ namespace VALRETIA.SETool_CamModeler
                             }
                             else
                             {
+                                // The unsaved copy is closed and its temp file removed.
+                                oNewDoc.Close(false, Type.Missing, Type.Missing);
+                                System.IO.File.Delete(TempFileName);
                                 SEAppl.DisplayAlerts = true;
                                 return false;
                             }
@@ -817,7 +820,7 @@ namespace VALRETIA.SETool_CamModeler
                         }
                         catch (Exception ex)
                         {
-                            System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.ErrorFileDelete", ref idx, TargetFileName, ex.Message), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                            System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.ErrorFileDelete", ref idx, TargetFullPathName, ex.Message), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                             return false;
                         }
                     }
@@ -874,6 +877,16 @@ namespace VALRETIA.SETool_CamModeler
                 catch (Exception ex)
                 {
                     System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.ErrorFileSave", ref idx, System.IO.Path.Combine(TargetPath, TargetFileName), ex.Message), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                    // The copy that could not be saved is closed and its temp file removed.
+                    try
+                    {
+                        oNewDoc.Close(false, Type.Missing, Type.Missing);
+                        System.IO.File.Delete(TempFilename);
+                    }
+                    catch (Exception)
+                    {
+                        // do nothing
+                    }
                     return false;
                 }
 
