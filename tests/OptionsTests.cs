@@ -65,6 +65,19 @@ namespace VALRETIA.SETool_CamModeler.Tests
 			Assert.Contains("<FilePrefsVersion>1</FilePrefsVersion>", File.ReadAllText(upgraded));
 			Assert.Equal(1, options.GlobalConfig.FilePrefsVersion);
 			Assert.Contains("<FilePrefsVersion>0</FilePrefsVersion>", File.ReadAllText(Path.Combine(folder, "CamMod_global.xml")));
+			Assert.NotNull(new ToolGlobalOptions0().FromXmlString("<ToolProperties0/>"));
+		}
+
+		[Fact]
+		public void NewerVersionFileIsKeptWithoutUpgrade()
+		{
+			string folder = WriteGlobal(TestSupport.NewFolder(), "<FilePrefsVersion>2</FilePrefsVersion><ShowInfoForm>true</ShowInfoForm>");
+			MyProgramOptions options = null;
+
+			var messages = TestSupport.AnswerMessages(DialogResult.OK, () => options = new MyProgramOptions(folder, "CamMod"));
+
+			Assert.Empty(messages);
+			Assert.True(options.GlobalConfig.ShowInfoForm);
 		}
 
 		[Fact]

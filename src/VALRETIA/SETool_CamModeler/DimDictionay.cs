@@ -207,12 +207,14 @@ namespace VALRETIA.SETool_CamModeler
                     // read values
                     for (int i = 1; i <= xVarList.Count; i++)
                     {
+                        object oItem = null;
                         try
                         {
                             // Progress is raised once for every variable, even for a variable that
                             // is not a dimension, so the step count matches ProcessSteps.
                             OnRaiseProgressNext();
-                            Dimension oDim = xVarList.Item(i) as Dimension;
+                            oItem = xVarList.Item(i);
+                            Dimension oDim = oItem as Dimension;
                             if (oDim != null)
                             {
                                 SEComputedDimTolInfo oDimInfo = new SEComputedDimTolInfo(oDim, PartDoc, _ModelConfig, isCAMModel);
@@ -223,11 +225,16 @@ namespace VALRETIA.SETool_CamModeler
                                 DimensionErrorsFound |= oDimInfo.DimInfo.Status != DimStatusConstants.igDimValid;
                                 if (oDimInfo.DimInfo.IsDriving && oDimInfo.DimInfo.Formula != "")
                                     DimsDrivingWithFormulaCount++;
-                                ToolBaseFunctions.ReleaseCOM(oDim);
                             }
                         }
                         catch
                         {
+                        }
+                        finally
+                        {
+                            // Every fetched item is released, also one that is no dimension or
+                            // whose information could not be added.
+                            ToolBaseFunctions.ReleaseCOM(oItem);
                         }
                     }
                 }

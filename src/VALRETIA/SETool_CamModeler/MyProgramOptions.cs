@@ -164,6 +164,11 @@ namespace VALRETIA.SETool_CamModeler
                     {
                         this._GlobalOptions = this._Options.GetGlobalOptionByType(typeof(ToolGlobalOptions)) as ToolGlobalOptions;
                     }
+                    else
+                    {
+                        // Nothing was upgraded, so the options read from the file are registered again.
+                        this._Options.AddGlobalOption(this._GlobalOptions);
+                    }
                 }
             }
         }
@@ -234,10 +239,14 @@ namespace VALRETIA.SETool_CamModeler
                 }
             }
             // Registers the last upgraded object so that GetGlobalOptionByType finds it
-            // afterwards.
+            // afterwards. A file newer than the tool runs no step, so nothing was upgraded.
             if (oNew != null)
             {
                 this._Options.AddGlobalOption(oNew);
+            }
+            else
+            {
+                return false;
             }
 
             int localeID = 0;

@@ -314,7 +314,7 @@ namespace VALRETIA.SETool_CamModeler
     /// Global options of option version 0.
     /// </summary>
     [XmlRoot("ToolProperties0")]
-    internal class ToolGlobalOptions0
+    public class ToolGlobalOptions0
     {
         /// <summary>
         /// An empty string gives a default version 0 object.
