@@ -18,7 +18,7 @@ namespace VALRETIA.SETool_CamModeler.Tests
 		string Folder;
 		PartDocument Part;
 		ModelOptions Options;
-		DimDictionay Dims;
+		DimDictionary Dims;
 		CamModelGenerator Generator;
 
 		/// <summary>
@@ -184,7 +184,7 @@ namespace VALRETIA.SETool_CamModeler.Tests
 			OpenBlock();
 			Generator.ApplyCamDimensions(Part);
 			Generator.SetCAMModelAttributes(Part, true, Options);
-			DimDictionay camDims = TestSupport.Read(Part, Options, Generator.GetCAMModelAttributes(Part));
+			DimDictionary camDims = TestSupport.Read(Part, Options, Generator.GetCAMModelAttributes(Part));
 
 			Assert.True(Generator.RestoreNominalDimensions(Part, camDims));
 			Generator.DeleteCAMModelAttributes(Part);
@@ -222,7 +222,7 @@ namespace VALRETIA.SETool_CamModeler.Tests
 			Assert.True(Generator.SaveCalculatedDimensionInfos(Part, Dims));
 			Part.Save();
 			PartDocument again = TestSupport.Open(Part.FullName);
-			DimDictionay stored = TestSupport.Read(again, Options);
+			DimDictionary stored = TestSupport.Read(again, Options);
 
 			Assert.Equal(ToolGlobalOptions.ETypeOfCalculation.minCalc, stored["V101"].DimCamAction.CalculationOption);
 			Assert.Equal(new[] { "Length", "Bore", "HoleDia" }, stored.Values.Where(d => d.HasCamAttribute).Select(d => d.DimInfo.Name));

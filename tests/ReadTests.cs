@@ -12,7 +12,7 @@ namespace VALRETIA.SETool_CamModeler.Tests
 		public void PartReadsIntoEntriesWithCamValues()
 		{
 			var part = TestSupport.Open(TestSupport.WriteBlock(TestSupport.NewFolder()));
-			DimDictionay dims = TestSupport.Read(part, TestSupport.NewModelOptions());
+			DimDictionary dims = TestSupport.Read(part, TestSupport.NewModelOptions());
 
 			Assert.Equal(5, dims.Count);
 			Assert.Equal(1, dims.DimsDrivingWithFormulaCount);
@@ -40,7 +40,7 @@ namespace VALRETIA.SETool_CamModeler.Tests
 			ModelOptions options = TestSupport.NewModelOptions();
 			options.DimensionSelectOption = option;
 
-			DimDictionay dims = TestSupport.Read(part, options);
+			DimDictionary dims = TestSupport.Read(part, options);
 
 			Assert.Equal(selected, string.Join(" ", dims.Values.Where(d => d.IsSelected).Select(d => d.DimInfo.Name)));
 		}
@@ -71,7 +71,7 @@ namespace VALRETIA.SETool_CamModeler.Tests
 				"Name=\"NoHole\" SystemName=\"V104\" Value=\"0.01\" Upper=\"+0.1\" Lower=\"0\" Hole=\"Hole 9\"",
 				"Name=\"Pmi\" SystemName=\"V105\" Value=\"0.01\" Upper=\"+0.1\" Lower=\"0\" PMI=\"true\""));
 
-			DimDictionay dims = TestSupport.Read(part, TestSupport.NewModelOptions());
+			DimDictionary dims = TestSupport.Read(part, TestSupport.NewModelOptions());
 
 			Assert.True(dims.DimensionErrorsFound);
 			Assert.DoesNotContain(dims.Values, d => d.IsCAMEnabled || d.IsSelected);

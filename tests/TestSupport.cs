@@ -65,9 +65,9 @@ namespace VALRETIA.SETool_CamModeler.Tests
 		/// <summary>
 		/// Reads the active part as the command does.
 		/// </summary>
-		internal static DimDictionay Read(SolidEdgePart_VALRETIA.PartDocument part, ModelOptions options, bool isCAMModel = false)
+		internal static DimDictionary Read(SolidEdgePart_VALRETIA.PartDocument part, ModelOptions options, bool isCAMModel = false)
 		{
-			DimDictionay dims = new DimDictionay(new ToolPrivateOptions(), options);
+			DimDictionary dims = new DimDictionary(new ToolPrivateOptions(), options);
 			dims.ReadPartDims(part, isCAMModel);
 			return dims;
 		}

@@ -256,7 +256,7 @@ namespace PBU_Tool_CamModeler
         /// Fill the dimension list for those dimensions where a modification action is selected
         /// </summary>
         /// <param name="DimList">Dimension list where to read actions from</param>
-        internal void FillActions(DimDictionay DimList)
+        internal void FillActions(DimDictionary DimList)
         {
             // Actions are appended without clearing first; call ClearActions before refilling or
             // earlier actions are kept and applied twice.

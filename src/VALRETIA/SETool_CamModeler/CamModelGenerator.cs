@@ -66,7 +66,7 @@ namespace VALRETIA.SETool_CamModeler
         /// and the cross reference files are maintained
         /// </summary>
         /// <param name="DimList"></param>
-        internal void FillActions(DimDictionay DimList)
+        internal void FillActions(DimDictionary DimList)
         {
             _DimActions.Clear();
             // Formulas are removed from every dimension, not only the selected ones, as soon as at
@@ -189,17 +189,17 @@ namespace VALRETIA.SETool_CamModeler
 
         }
 
-        internal bool RestoreNominalDimensions(SEModel.PartDocument ParDoc, DimDictionay Dims)
+        internal bool RestoreNominalDimensions(SEModel.PartDocument ParDoc, DimDictionary Dims)
         {
             return SetNominalDimensions(ParDoc, Dims, true);
         }
 
-        internal bool SaveCalculatedDimensionInfos(SEModel.PartDocument ParDoc, DimDictionay Dims)
+        internal bool SaveCalculatedDimensionInfos(SEModel.PartDocument ParDoc, DimDictionary Dims)
         {
             return SaveDimensionCalculations(ParDoc, Dims);
         }
 
-        internal void ClearCalculatedInfos(SEModel.PartDocument ParDoc, DimDictionay Dims)
+        internal void ClearCalculatedInfos(SEModel.PartDocument ParDoc, DimDictionary Dims)
         {
             ClearDimensionCalculations(ParDoc, Dims);
         }
@@ -528,7 +528,7 @@ namespace VALRETIA.SETool_CamModeler
         /// Writes each dimension's stored nominal value back; holes are reset through their feature
         /// with false instead of true, and the CAM comment is cleared.
         /// </summary>
-        private bool SetNominalDimensions(SEModel.PartDocument PartDoc, DimDictionay Dims, bool ClearAttribute)
+        private bool SetNominalDimensions(SEModel.PartDocument PartDoc, DimDictionary Dims, bool ClearAttribute)
         {
             SEFSupport.Dimension oSETransDim;
             SEFramework.VariableList oVarList = null;
@@ -595,7 +595,7 @@ namespace VALRETIA.SETool_CamModeler
             return !hasErrors;
         }
 
-        private bool SaveDimensionCalculations(SEModel.PartDocument PartDoc, DimDictionay Dims)
+        private bool SaveDimensionCalculations(SEModel.PartDocument PartDoc, DimDictionary Dims)
         {
             bool hasErrors = false;
             SEFSupport.Dimension oSEParDim;
@@ -640,7 +640,7 @@ namespace VALRETIA.SETool_CamModeler
             return !hasErrors;
         }
 
-        private bool ClearDimensionCalculations(SEModel.PartDocument PartDoc, DimDictionay Dims)
+        private bool ClearDimensionCalculations(SEModel.PartDocument PartDoc, DimDictionary Dims)
         {
             bool hasErrors = false;
             SEFSupport.Dimension oSEParDim;

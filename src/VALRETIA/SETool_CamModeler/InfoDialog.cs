@@ -99,7 +99,7 @@ namespace VALRETIA.SETool_CamModeler
 					c.Text = nls.NLTranslate("Form", "Info" + (string)c.Tag);
 			}
 
-			DimDictionay dims = behavior.DimDict;
+			DimDictionary dims = behavior.DimDict;
 			lblFile.Text = behavior.SEPartDoc != null ? behavior.SEPartDoc.Name : "";
 			lblDimCount.Text = dims.Count.ToString();
 			lblCamEnabledCount.Text = dims.Values.Count(d => d.IsCAMEnabled).ToString();

@@ -27,7 +27,7 @@ namespace VALRETIA.SETool_CamModeler
 
 		BehaviorHandler BHandler;
 		internal SolidEdgePart_VALRETIA.PartDocument SEPartDoc;
-		internal DimDictionay DimDict;
+		internal DimDictionary DimDict;
 		internal SEHighlight Highlight;
 
 		public override Type StepStatesType
@@ -69,7 +69,7 @@ namespace VALRETIA.SETool_CamModeler
 				PrgOptions.SetupModelGenerator(BHandler.Parent.ToolNls,docFileName);
 
 
-				DimDict = new DimDictionay(PrgOptions.PrivateConfig, PrgOptions.ModelConfig);
+				DimDict = new DimDictionary(PrgOptions.PrivateConfig, PrgOptions.ModelConfig);
 				// The dimensions must be read before the checks below, because IsCAMModel and
 				// DimensionErrorsFound are only set by this read.
 				DimDict.ReadPartDims(SEPartDoc, PrgOptions.ModelGenerator.GetCAMModelAttributes(SEPartDoc));

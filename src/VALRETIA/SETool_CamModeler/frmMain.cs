@@ -246,7 +246,7 @@ namespace VALRETIA.SETool_CamModeler
 		{
 			if (dim.DimInfo.IsAngular)
 				return dim.DimInfo.ToValueString(internalValue, PrivateConfig.AngleDecimalCount);
-			return DimDictionay.ConvertDoubleToLength(Behavior.SEPartDoc.UnitsOfMeasure, internalValue, PrivateConfig.LengthDecimalCount, PrivateConfig.ShowUnits);
+			return DimDictionary.ConvertDoubleToLength(Behavior.SEPartDoc.UnitsOfMeasure, internalValue, PrivateConfig.LengthDecimalCount, PrivateConfig.ShowUnits);
 		}
 
 		private string CalculationText(ToolGlobalOptions.ETypeOfCalculation calculation)
@@ -308,7 +308,7 @@ namespace VALRETIA.SETool_CamModeler
 		/// </summary>
 		private void ReadDimensions()
 		{
-			Behavior.DimDict = new DimDictionay(PrivateConfig, ModelConfig);
+			Behavior.DimDict = new DimDictionary(PrivateConfig, ModelConfig);
 			Behavior.DimDict.ReadPartDims(Behavior.SEPartDoc, PrgOptions.ModelGenerator.GetCAMModelAttributes(Behavior.SEPartDoc));
 			// ReadPartDims released the part document: it is taken again
 			Behavior.SEPartDoc = CmdHandler.SEApplication.ActiveDocument as SolidEdgePart_VALRETIA.PartDocument;

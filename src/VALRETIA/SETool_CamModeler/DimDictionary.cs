@@ -13,7 +13,7 @@ namespace VALRETIA.SETool_CamModeler
     /// <summary>
     /// Dictionary of computed dimension infos, keyed by the system name of the dimension
     /// </summary>
-    class DimDictionay : Dictionary<string, SEComputedDimTolInfo>
+    class DimDictionary : Dictionary<string, SEComputedDimTolInfo>
     {
         /// <summary>
         /// Delegate to define progress events from outside like Title, Dimension: {0} from {1} dimensions
@@ -39,7 +39,7 @@ namespace VALRETIA.SETool_CamModeler
         /// <summary>
         /// Reads dimensions (process option 2) with the display settings of the private options
         /// </summary>
-        internal DimDictionay(ToolPrivateOptions PrivateConfig, ModelOptions ModelConfig)
+        internal DimDictionary(ToolPrivateOptions PrivateConfig, ModelOptions ModelConfig)
         {
             _ModelConfig = ModelConfig;
             ProcessOption = 2;
