@@ -361,11 +361,11 @@ namespace PBU_Tool_CamModeler
         /// <summary>
         /// Build the suffix text for the file name (only for automatic suffix method)
         /// </summary>
-        /// <param name="SufixIdx">Index to the choosen sufffix</param>
+        /// <param name="SuffixIdx">Index to the choosen sufffix</param>
         /// <returns>Fitting suffix text</returns>
-        private string Zusatzinfo(ref UserModelOptions.FileSuffix SufixIdx, string customText)
+        private string Zusatzinfo(ref UserModelOptions.FileSuffix SuffixIdx, string customText)
         {
-            switch (SufixIdx)
+            switch (SuffixIdx)
             {
                 case UserModelOptions.FileSuffix.Auto:
                     switch (this.CalculateMethod)
@@ -389,7 +389,7 @@ namespace PBU_Tool_CamModeler
                 default:
                     // An undefined suffix index is corrected to NoSuffix for the caller through
                     // the ref argument.
-                    SufixIdx = UserModelOptions.FileSuffix.NoSuffix;
+                    SuffixIdx = UserModelOptions.FileSuffix.NoSuffix;
                     return "";
             }
         }
@@ -401,9 +401,9 @@ namespace PBU_Tool_CamModeler
         /// <returns>Best filename for the new cam model file to be created</returns>
         private string BuildOutFileName()
         {
-            UserModelOptions.FileSuffix SufixIdx = this._SuffixIdx;
+            UserModelOptions.FileSuffix SuffixIdx = this._SuffixIdx;
 
-            string ZusatzText = Zusatzinfo(ref SufixIdx, this.CustSuffix);
+            string ZusatzText = Zusatzinfo(ref SuffixIdx, this.CustSuffix);
 
             if (string.IsNullOrEmpty(this.ActivePartFileName))
             {

@@ -17,9 +17,9 @@ namespace VALRETIA.SETool_CamModeler
 		string _DimName;
 		double _DimNominalValue;
 		int _DecimalsRound;
-		internal ToolGlobalOptions.ETypeOfCalculation _CalcuationOption;
+		internal ToolGlobalOptions.ETypeOfCalculation _CalculationOption;
 		double _CalculatedValue;
-		double _CalcRoudedValue;
+		double _CalcRoundedValue;
 
 		//CalcAction Attribute with info about nominal value
 		const string ATTR_HAS_NOMINAL = "HasNominalValue";
@@ -38,7 +38,7 @@ namespace VALRETIA.SETool_CamModeler
 			// A new action starts out as nominal with no calculation, until attributes are read or
 			// a value is set.
 			_DimensionHasNominalValue = true;
-			_CalcuationOption = ToolGlobalOptions.ETypeOfCalculation.noCalc;
+			_CalculationOption = ToolGlobalOptions.ETypeOfCalculation.noCalc;
 			IsHoleDim = false;
 			IsHoleUserPattern = false;
 			HoleFeatureName = "";
@@ -46,7 +46,7 @@ namespace VALRETIA.SETool_CamModeler
 
 		public CamDimAction(Dimension SEDim, ToolGlobalOptions.ETypeOfCalculation defaultCalculationType) : this(SEDim)
 		{
-			_CalcuationOption = defaultCalculationType;
+			_CalculationOption = defaultCalculationType;
 		}
 
 		#region Properties
@@ -97,7 +97,7 @@ namespace VALRETIA.SETool_CamModeler
 		{
 			get
 			{
-				return _CalcuationOption != ToolGlobalOptions.ETypeOfCalculation.noCalc;
+				return _CalculationOption != ToolGlobalOptions.ETypeOfCalculation.noCalc;
 			}
 		}
 
@@ -105,7 +105,7 @@ namespace VALRETIA.SETool_CamModeler
 		{
 			get
 			{
-				return _CalcuationOption;
+				return _CalculationOption;
 			}
 		}
 
@@ -121,7 +121,7 @@ namespace VALRETIA.SETool_CamModeler
 		{
 			get
 			{
-				return _CalcRoudedValue;
+				return _CalcRoundedValue;
 			}
 		}
 
@@ -132,9 +132,9 @@ namespace VALRETIA.SETool_CamModeler
 		#endregion
 
 		#region Values
-		internal void SetDimensionCalculatedValue(SEDimToleranceInfo dimInfo, ToolGlobalOptions.ETypeOfCalculation calcuationOption, int valueDecimals, bool useSavedNominal)
+		internal void SetDimensionCalculatedValue(SEDimToleranceInfo dimInfo, ToolGlobalOptions.ETypeOfCalculation calculationOption, int valueDecimals, bool useSavedNominal)
 		{
-			_CalcuationOption = calcuationOption;
+			_CalculationOption = calculationOption;
 			_CalculatedValue = 0;
 			_DecimalsRound = valueDecimals;
 			// When the saved nominal is used, the nominal value is left as it is, and the rounded
@@ -142,19 +142,19 @@ namespace VALRETIA.SETool_CamModeler
 			if (useSavedNominal)
 			{
 				//noCalc
-				_CalcRoudedValue = dimInfo.InternalValue;
+				_CalcRoundedValue = dimInfo.InternalValue;
 				return;
 			}
 
 			_DimNominalValue = dimInfo.InternalValue;
-			_CalculatedValue = CalcValue(dimInfo, calcuationOption);
-			_CalcRoudedValue = dimInfo.ToRoundedInternalValue(_CalculatedValue, DecimalsRound);
+			_CalculatedValue = CalcValue(dimInfo, calculationOption);
+			_CalcRoundedValue = dimInfo.ToRoundedInternalValue(_CalculatedValue, DecimalsRound);
 		}
 
-		private double CalcValue(SEDimToleranceInfo dimInfo, ToolGlobalOptions.ETypeOfCalculation calcuationOption)
+		private double CalcValue(SEDimToleranceInfo dimInfo, ToolGlobalOptions.ETypeOfCalculation calculationOption)
 		{
 			double ret = 0;
-			switch (calcuationOption)
+			switch (calculationOption)
 			{
 				case ToolGlobalOptions.ETypeOfCalculation.maxCalc:
 					ret = dimInfo.UpperLimit;
@@ -220,7 +220,7 @@ namespace VALRETIA.SETool_CamModeler
 				_DimNominalValue = Attrs.GetDoubleValue(SEDim, ATTR_NOMINAL_VALUE);
 				int.TryParse(Attrs.GetAttributeByName(SEDim, ATTR_DECIMALS), out _DecimalsRound);
 				int.TryParse(Attrs.GetAttributeByName(SEDim, ATTR_CALCULATION), out optioncode);
-				_CalcuationOption = (ToolGlobalOptions.ETypeOfCalculation)optioncode;
+				_CalculationOption = (ToolGlobalOptions.ETypeOfCalculation)optioncode;
 				HasCamAttribute = true;
 				return true;
 			}

@@ -940,9 +940,9 @@ namespace VALRETIA.SETool_CamModeler
                 return oldFileName + "_CAM" + Add + ExtendOut;
             }
 
-            private string Zusatzinfo(ref ToolGlobalOptions.EFileSuffix SufixIdx, string customText)
+            private string Zusatzinfo(ref ToolGlobalOptions.EFileSuffix SuffixIdx, string customText)
             {
-                switch (SufixIdx)
+                switch (SuffixIdx)
                 {
                     // Auto takes the suffix text for the summary method, with enum values 0 to 3
                     // used as indexes into AutoFileSuffixTexts.
@@ -963,7 +963,7 @@ namespace VALRETIA.SETool_CamModeler
                     default:
                         // An unknown suffix value is reset through the ref parameter, so the
                         // caller stores NoSuffix.
-                        SufixIdx = ToolGlobalOptions.EFileSuffix.NoSuffix;
+                        SuffixIdx = ToolGlobalOptions.EFileSuffix.NoSuffix;
                         return "";
                 }
             }

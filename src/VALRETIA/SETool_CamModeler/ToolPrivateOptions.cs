@@ -76,8 +76,8 @@ namespace VALRETIA.SETool_CamModeler
         [DisplayName("LengthToleranceDecimals")]
         public int LengthToleranceDecimalCount
         {
-            get { return lenghtToleranceDecimals; }
-            set { lenghtToleranceDecimals = value; }
+            get { return lengthToleranceDecimals; }
+            set { lengthToleranceDecimals = value; }
         }
         [Category("CamMod")]
         [DisplayName("AngleToleranceDecimals")]
@@ -124,7 +124,7 @@ namespace VALRETIA.SETool_CamModeler
         bool showUnits = true;
         int lengthDecimals = 2;
         int angleDecimals = 2;
-        int lenghtToleranceDecimals = 2;
+        int lengthToleranceDecimals = 2;
         int angleToleranceDecimals = 2;
 
         [Browsable(false)]
