@@ -441,31 +441,31 @@ namespace VALRETIA.SETool_CamModeler
                 }
             }
 
-            foreach (CamDimAction dimerto in DimActions)
+            foreach (CamDimAction dimAction in DimActions)
             {
                 // A calculation option of 0 means no change for this dimension.
-                if (dimerto.CalculationOption != 0)
+                if (dimAction.CalculationOption != 0)
                 {
-                    if (dimerto.DimensionHasNominalValue)
+                    if (dimAction.DimensionHasNominalValue)
                     {
                         // Holes are set through their feature, not through a dimension value; the
                         // dimension is looked up afterwards only to store the CAM attribute on it.
-                        if (dimerto.IsHoleDim)
+                        if (dimAction.IsHoleDim)
                         {
-                            if (PartHoles.SetHoleDimension(dimerto, PartDoc, true))
+                            if (PartHoles.SetHoleDimension(dimAction, PartDoc, true))
                             {
-                                oSETransDim = oParVariables.Translate(dimerto.DimName) as SEFSupport.Dimension;
+                                oSETransDim = oParVariables.Translate(dimAction.DimName) as SEFSupport.Dimension;
                                 if (oSETransDim != null)
-                                    dimerto.WriteDimensionAttribute(oSETransDim);
+                                    dimAction.WriteDimensionAttribute(oSETransDim);
                                 else
                                 {
-                                    System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.DimensionNotFound", ref idx, dimerto.DimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                                    System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.DimensionNotFound", ref idx, dimAction.DimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                                     hasErrors = true;
                                 }
                             }
                             else
                             {
-                                System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.HoleNotFound", ref idx, dimerto.DimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                                System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.HoleNotFound", ref idx, dimAction.DimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                                 hasErrors = true;
                             }
                             continue;
@@ -474,7 +474,7 @@ namespace VALRETIA.SETool_CamModeler
                         {
                             // Non-hole dimensions are found by name with a fresh query, replacing
                             // the list from the wildcard pass.
-                            oVarList = (SEFramework.VariableList)oParVariables.Query(dimerto.DimName, null, SEConstants.VariableVarType.SeVariableVarTypeBoth, false);
+                            oVarList = (SEFramework.VariableList)oParVariables.Query(dimAction.DimName, null, SEConstants.VariableVarType.SeVariableVarTypeBoth, false);
                         }
 
                         if (oVarList.Count > 0)
@@ -485,7 +485,7 @@ namespace VALRETIA.SETool_CamModeler
                                 // The attribute is written before the value change and again after
                                 // it, so the dimension carries the action data even if setting the
                                 // value fails.
-                                dimerto.WriteDimensionAttribute(oSETransDim);
+                                dimAction.WriteDimensionAttribute(oSETransDim);
 
                                 // Only driving dimensions accept a new value; a driven one is
                                 // reported as not changed.
@@ -493,28 +493,28 @@ namespace VALRETIA.SETool_CamModeler
                                 {
                                     try
                                     {
-                                        oSETransDim.Value = dimerto.CalcRoundedValue;
-                                        oSETransDim.SetComment("CAM Modeler: set to " + dimerto.CalculationOption);
-                                        dimerto.WriteDimensionAttribute(oSETransDim);
+                                        oSETransDim.Value = dimAction.CalcRoundedValue;
+                                        oSETransDim.SetComment("CAM Modeler: set to " + dimAction.CalculationOption);
+                                        dimAction.WriteDimensionAttribute(oSETransDim);
                                     }
                                     catch (Exception)
                                     {
-                                        System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.DimensionNotChanged", ref idx, dimerto.DimName + "=" + dimerto.CalcRoundedValue.ToString()), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                                        System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.DimensionNotChanged", ref idx, dimAction.DimName + "=" + dimAction.CalcRoundedValue.ToString()), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                                         hasErrors = true;
                                     }
                                 }
                                 else
                                 {
-                                    System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.DimensionNotChanged", ref idx, dimerto.DimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                                    System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.DimensionNotChanged", ref idx, dimAction.DimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                                     hasErrors = true;
                                 }
                             }
                             else
-                                dimerto.WriteDimensionAttribute(oSETransDim, true);
+                                dimAction.WriteDimensionAttribute(oSETransDim, true);
                         }
                         else
                         {
-                            System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.DimensionNotFound", ref idx, dimerto.DimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                            System.Windows.Forms.MessageBox.Show(VALRETIATool.ToolNls.GetNLString("Messages.DimensionNotFound", ref idx, dimAction.DimName), "CAM Modeler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
                             hasErrors = true;
                         }
                     }

@@ -133,11 +133,11 @@ namespace VALRETIA.SETool_CamModeler
         internal string[] FileTypeExtensions = new string[] { ".par", ".x_t", ".jt", ".xgl", ".sat", ".model", ".catpart", ".igs", ".stp", ".stl", ".plmxml" };
 
         internal Dictionary<SolidEdgeFrameworkSupport_VALRETIA.DimStatusConstants, string> DimStatusLocalTexts;
-        internal string DimToleranceErrorText1;
-        internal string DimToleranceErrorText2;
+        internal string DimToleranceErrorText;
+        internal string DimFormulaErrorText;
 
-        internal string DimHoleError1;
-        internal string DimHoleError2;
+        internal string DimHoleErrorText;
+        internal string DimHoleDataErrorText;
 
         private ToolGlobalOptions.EFileSuffix suffixMethod;
 
@@ -213,11 +213,11 @@ namespace VALRETIA.SETool_CamModeler
             DimStatusLocalTexts.Add(SolidEdgeFrameworkSupport_VALRETIA.DimStatusConstants.igDimValidOnEndDetached, toolNls.NLTranslate("Dialog", "DimErrorOnEndDetached"));
 
 
-            DimToleranceErrorText1 = toolNls.NLTranslate("Dialog", "DimErrorTolerance");
-            DimToleranceErrorText2 = toolNls.NLTranslate("Dialog", "DimErrorFormulaNotSupported");
+            DimToleranceErrorText = toolNls.NLTranslate("Dialog", "DimErrorTolerance");
+            DimFormulaErrorText = toolNls.NLTranslate("Dialog", "DimErrorFormulaNotSupported");
 
-            DimHoleError1 = toolNls.NLTranslate("Dialog", "DimErrorHole", "{0}");
-            DimHoleError2 = toolNls.NLTranslate("Dialog", "DimErrorHoleData", "{0}");
+            DimHoleErrorText = toolNls.NLTranslate("Dialog", "DimErrorHole", "{0}");
+            DimHoleDataErrorText = toolNls.NLTranslate("Dialog", "DimErrorHoleData", "{0}");
         }
 
         /// <summary>

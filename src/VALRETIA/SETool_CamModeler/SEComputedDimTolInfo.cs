@@ -26,15 +26,15 @@ namespace VALRETIA.SETool_CamModeler
 				if (holeOk)
 					DimCamAction.SetHoleInformations(true, hole.IsUserPattern, hole.Name);
 				else
-					ErrorText = string.Format(hole == null ? ModelConfig.DimHoleError1 : ModelConfig.DimHoleError2, oDim.HoleFeatureName);
+					ErrorText = string.Format(hole == null ? ModelConfig.DimHoleErrorText : ModelConfig.DimHoleDataErrorText, oDim.HoleFeatureName);
 			}
 			bool formulaOk = DimInfo.IsDriving || DimInfo.Formula == "";
 			if (DimInfo.Status != DimStatusConstants.igDimValid)
 				ErrorText = ModelConfig.DimStatusLocalTexts[DimInfo.Status];
 			else if (DimInfo.ToleranceError)
-				ErrorText = ModelConfig.DimToleranceErrorText1;
+				ErrorText = ModelConfig.DimToleranceErrorText;
 			else if (!formulaOk)
-				ErrorText = ModelConfig.DimToleranceErrorText2;
+				ErrorText = ModelConfig.DimFormulaErrorText;
 
 			// PMI (synchronous) dimensions take a CAM value only when they are to be processed
 			IsCAMEnabled = DimInfo.Status == DimStatusConstants.igDimValid && !DimInfo.ToleranceError && formulaOk && holeOk
