@@ -443,8 +443,8 @@ namespace VALRETIA.SETool_CamModeler
 
             foreach (CamDimAction dimAction in DimActions)
             {
-                // A calculation option of 0 means no change for this dimension.
-                if (dimAction.CalculationOption != 0)
+                // noCalc means no change for this dimension.
+                if (dimAction.CalculationOption != ToolGlobalOptions.ETypeOfCalculation.noCalc)
                 {
                     if (dimAction.DimensionHasNominalValue)
                     {
@@ -625,9 +625,9 @@ namespace VALRETIA.SETool_CamModeler
                         oSEParDim = GetDimByName(vars: oParVariables, dimName: DimInfoToSave.DimCamAction.DimName);
                         if (oSEParDim != null)
                         {
-                            // A selected dimension with option 0 has its attribute removed, so
+                            // A selected dimension with noCalc has its attribute removed, so
                             // only real calculations are saved in the part.
-                            if (DimInfoToSave.DimCamAction.CalculationOption == 0)
+                            if (DimInfoToSave.DimCamAction.CalculationOption == ToolGlobalOptions.ETypeOfCalculation.noCalc)
                                 DimInfoToSave.DimCamAction.ClearDimensionAttribute(oSEParDim, true);
                             else
                                 DimInfoToSave.DimCamAction.WriteDimensionAttribute(oSEParDim, true);

@@ -124,7 +124,7 @@ namespace VALRETIA.SETool_CamModeler
 			CommandHandler.DialogInformation DI = CmdHandler.Dialogs[DialogIndex];
 			// Index 0 is the main form, which saves size and position; index 1 is the info form,
 			// which saves only its position.
-			if (DialogIndex == 0)
+			if (DialogIndex == (int)EForm.MainForm)
 			{
 				DI.DialogFloating = PrivateConfig.FormFloating;
 				DI.Left = PrivateConfig.Left;
@@ -132,7 +132,7 @@ namespace VALRETIA.SETool_CamModeler
 				DI.Width = PrivateConfig.Width;
 				DI.Height = PrivateConfig.Height;
 			}
-			if (DialogIndex == 1)
+			if (DialogIndex == (int)EForm.InfoForm)
 			{
 				// Form2Floating is applied here but never written back in SaveDialog, so it keeps
 				// its configured value.
@@ -148,7 +148,7 @@ namespace VALRETIA.SETool_CamModeler
 			ToolPrivateOptions PrivateConfig = (CmdHandler.ToolOptions as MyProgramOptions).PrivateConfig;
 
 			CommandHandler.DialogInformation DI = CmdHandler.Dialogs[DialogIndex];
-			if (DialogIndex == 0)
+			if (DialogIndex == (int)EForm.MainForm)
 			{
 				PrivateConfig.FormFloating = DI.DialogFloating;
 				PrivateConfig.Left = DI.Left;
@@ -156,7 +156,7 @@ namespace VALRETIA.SETool_CamModeler
 				PrivateConfig.Width = DI.Width;
 				PrivateConfig.Height = DI.Height;
 			}
-			if (DialogIndex == 1)
+			if (DialogIndex == (int)EForm.InfoForm)
 			{
 				PrivateConfig.Left2 = DI.Left;
 				PrivateConfig.Top2 = DI.Top;
