@@ -57,7 +57,7 @@ namespace VALRETIA.AddIn
                 {
                     try
                     {
-                        ver = (int)(int.Parse(subs[0]));
+                        ver = int.Parse(subs[0]);
                     }
                     catch
                     {
@@ -87,7 +87,7 @@ namespace VALRETIA.AddIn
                 {
                     try
                     {
-                        maint = (int)(int.Parse(subs[2]));
+                        maint = int.Parse(subs[2]);
                     }
                     catch
                     {

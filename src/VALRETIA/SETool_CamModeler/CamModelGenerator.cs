@@ -213,14 +213,14 @@ namespace VALRETIA.SETool_CamModeler
             VALRETIA.SolidEdge.Model.SEAttributes attributes = new VALRETIA.SolidEdge.Model.SEAttributes() { AttributeListName = "PBUCAMAction" };
             SEModel.Model model = parDoc.Models.Item(1);
             attributes.SetAttributeByName(model, ATTR_IS_CAM_MODEL, isCAM.ToString());
-            attributes.SetAttributeByName(model, ATTR_GEN_MODE, ((int)(ModelOptions).GenerateMode).ToString());
+            attributes.SetAttributeByName(model, ATTR_GEN_MODE, ((int)ModelOptions.GenerateMode).ToString());
             System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.InvariantCulture;
             // The "s" format with the invariant culture gives a culture-independent text such as
             // "2000-01-31T13:05:00", which keeps the stored value the same whatever the user's
             // regional settings.
             attributes.SetAttributeByName(model, ATTR_DATE_CAM_MODEL, DateTime.UtcNow.ToString("s", culture));
-            attributes.SetAttributeByName(model, ATTR_DEF_CALCULATION, ((int)(ModelOptions).DefaultCalculationType).ToString());
-            attributes.SetAttributeByName(model, ATTR_DIM_FILTER, ((int)(ModelOptions).DimensionSelectOption).ToString());
+            attributes.SetAttributeByName(model, ATTR_DEF_CALCULATION, ((int)ModelOptions.DefaultCalculationType).ToString());
+            attributes.SetAttributeByName(model, ATTR_DIM_FILTER, ((int)ModelOptions.DimensionSelectOption).ToString());
             attributes.SetAttributeByName(model, ATTR_USE_SYNCH, ModelOptions.ProcessSynchDimensions.ToString());
         }
 
@@ -338,7 +338,7 @@ namespace VALRETIA.SETool_CamModeler
                 // SaveCopyAs leaves the active document unchanged; only the reopened copy is
                 // modified, so the original keeps its tolerances and formulas.
                 oDoc.SaveCopyAs(TempFileName);
-                return (SEModel.PartDocument)SEApp.Documents.Open(TempFileName); ;
+                return (SEModel.PartDocument)SEApp.Documents.Open(TempFileName);
             }
             catch (Exception ex)
             {

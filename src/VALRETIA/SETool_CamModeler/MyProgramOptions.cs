@@ -190,7 +190,6 @@ namespace VALRETIA.SETool_CamModeler
             string appDataPath = Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
             string oldOptionsFile = "";
             ToolGlobalOptions oNew = null;
-            bool doMessage = false;
 
             appDataPath = Path.Combine(appDataPath, base.PrivateConfigFileSubPath);
             appDataPath = Path.Combine(appDataPath, "Upgrade");
@@ -205,7 +204,7 @@ namespace VALRETIA.SETool_CamModeler
                     MessageBox.Show(ex.Message, VALRETIATool.ToolNls.TranslateAssembly("CAM Modeler"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     // If the Upgrade folder cannot be created, this returns false and nothing is
                     // upgraded.
-                    return doMessage;
+                    return false;
                 }
             }
             appDataPath = Path.Combine(appDataPath, base.OptionsFilename);

@@ -181,7 +181,7 @@ namespace VALRETIA.SETool_CamModeler
 					BHandler.ActivateDialog((int)EForm.InfoForm);
 					BHandler.FormHiddenBySteps = false;
 					BHandler.ActivateDialog((int)EForm.MainForm);
-					BHandler.UserPrompt = BHandler.Parent.ToolNls.NLTranslate("Messages", "UserPromptForm"); ;
+					BHandler.UserPrompt = BHandler.Parent.ToolNls.NLTranslate("Messages", "UserPromptForm");
 					ToolBaseFunctions.SetStatusBar(BHandler.Parent.SEApplication, BHandler.UserPrompt);
 
 					break;
@@ -190,7 +190,7 @@ namespace VALRETIA.SETool_CamModeler
 					BHandler.ActivateDialog((int)EForm.MainForm);
 					BHandler.FormHiddenBySteps = false;
 					BHandler.ActivateDialog((int)EForm.InfoForm);
-					BHandler.UserPrompt = BHandler.Parent.ToolNls.NLTranslate("Messages", "UserPromptInfo"); ;
+					BHandler.UserPrompt = BHandler.Parent.ToolNls.NLTranslate("Messages", "UserPromptInfo");
 					ToolBaseFunctions.SetStatusBar(BHandler.Parent.SEApplication, BHandler.UserPrompt);
 					break;
 				// Idle removes the highlight and returns True, which ends the command.
